@@ -1669,6 +1669,7 @@ public class Utils {
 					// was already chosen as a near match.
 					if (d == 0) {
 						// no change, no need to change :) (see below)
+						iMax = -1;
 						break;
 					} else if (d <= maxDistanceDL && d < dMax) {
 						dMax = d;

@@ -80,8 +80,8 @@ namespace zenvelin.sbr2
                 var item = ItemFactory.Instance.CreateItem(dropConfig, 0,0);
                 AddNewItem(item);
 
-                // This goes through the MechanicCategory overload, which only assigns anything
-                // when the item is null, so this call leaves the slot as it was.
+                // This goes through the MechanicCategory overload, which puts the item into the
+                // first free slot of its category.
                 SetItemInSlot(Config.MechanicToMechanicCategory(dropConfig.Mechanic), item);
             }
         }
@@ -401,20 +401,17 @@ namespace zenvelin.sbr2
 
         /// <summary>
         /// If item is not null then it assigns the item to the first free slot of the fitting mechanic category.
-        /// If item is null then it clears the first slot of the fitting mechanic category.
+        /// If item is null then nothing changes (see ClearSlot).
         /// </summary>
         /// <param name="mechanicCategory"></param>
         /// <param name="item"></param>
         /// <returns></returns>
         public bool SetItemInSlot(MechanicCategory mechanicCategory, Item item)
         {
-            // With a non-null item this overload does nothing and returns false, and the Active
-            // and Bike branches also return false after clearing.
-            if (item == null)
+            // The Active and Bike branches return false even when they placed the item.
+            if (item != null)
             {
-                // Clears the first empty Action slot, or Action0 if all are full. Clearing an
-                // empty slot leaves it empty, so in practice only the all-full case changes
-                // anything.
+                // Fills the first empty Action slot, or replaces Action0 if all are full.
                 if (mechanicCategory == MechanicCategory.Active)
                 {
                     if (IsSlotEmpty(SlotCategory.Action0))

@@ -62,7 +62,7 @@ namespace zenvelin.sbr2
                         result.Success = saveGameProvider.Persist();
                         if (result.Success && !zenvelin.sbr2.server.ServerAPI.OfflineMode)
                         {
-                            result.Success = await saveGameProvider.Upload(ct, message: "Gems purchased");
+                            result.Success = await saveGameProvider.Upload(ct, reason: "Gems purchased");
                         }
                         result.Resources = new ResourceBundle(
                             new ResourceAmount(Resource.Gem, Config.InAppPurchases[iap].ValueInGems)
@@ -83,7 +83,7 @@ namespace zenvelin.sbr2
                         result.Success = saveGameProvider.Persist();
                         if (result.Success && !zenvelin.sbr2.server.ServerAPI.OfflineMode)
                         {
-                            result.Success = await saveGameProvider.Upload(ct, message: "Starter pack purchased");
+                            result.Success = await saveGameProvider.Upload(ct, reason: "Starter pack purchased");
                         }
                         result.Resources = starterPack.Resources;
                         result.Items = new List<Item>() { starterPack.Item };

@@ -111,7 +111,7 @@ namespace zenvelin.sbr2
 
                     AbilityReward ability = null;
                     ResourceBundle resources = new ResourceBundle(
-                            new ResourceAmount(Resource.Rarium, 5)
+                            new ResourceAmount(Resource.Shard, 5)
                             );
                     RewardBundle reward = new RewardBundle(null, ability, resources, 0);
                     rewards.ShowGenericRewards(reward);

@@ -21,6 +21,11 @@ namespace zenvelin.sbr2.server
         public static bool OfflineMode;
 
         /// <summary>
+        /// The server's address; the example and the tests point it at a local server.
+        /// </summary>
+        public string Url = "http://192.168.1.120/sbr2-server/sf/public/api/";
+
+        /// <summary>
         /// Built on first access. Building it also resets the static OfflineMode and IsOnline, so
         /// neither is meaningful before a Server exists.
         /// </summary>
@@ -64,7 +69,7 @@ namespace zenvelin.sbr2.server
         {
             var server = new Server();
             server.ApiKey = "YOUR_API_KEY";
-            server.Url = "http://192.168.1.120/sbr2-server/sf/public/api/";
+            server.Url = Url;
 
             // OfflineMode is reloaded from Config each time a Server is built. IsOnline stays
             // false until UpdateIsOnline sees a successful ping.
@@ -76,14 +81,14 @@ namespace zenvelin.sbr2.server
 
         /// <summary>
         /// In offline mode no request is sent and onComplete is never called. The returned
-        /// PingRequest is already marked Finished, so code polling it stops at once.
+        /// RequestPing is already marked Finished, so code polling it stops at once.
         /// </summary>
         public Request UpdateIsOnline(Action<bool> onComplete = null, int timeoutInSec = 5)
         {
             if (OfflineMode)
             {
                 IsOnline = false;
-                var request = new PingRequest(null, null, null);
+                var request = new RequestPing(null, null, null);
                 request.Finished = true;
                 return request;
             }

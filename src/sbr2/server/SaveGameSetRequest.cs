@@ -4,9 +4,9 @@ using UnityEngine.Networking;
 
 namespace zenvelin.sbr2.server
 {
-    public class SaveGameSet : Request
+    public class SaveGameSetRequest : Request
     {
-        public SaveGameSet(string baseUrl, string apiKey, string version)
+        public SaveGameSetRequest(string baseUrl = null, string apiKey = null, string version = null)
           : base(baseUrl, apiKey, version) { }
 
         /// <summary>

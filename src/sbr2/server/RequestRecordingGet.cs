@@ -3,30 +3,35 @@ using UnityEngine.Networking;
 
 namespace zenvelin.sbr2.server
 {
-    public class SaveGameGet : Request
+    public class RequestRecordingGet : Request
     {
-        public SaveGameGet(string baseUrl, string apiKey, string version)
+        public RequestRecordingGet(string baseUrl, string apiKey, string version)
           : base(baseUrl, apiKey, version) { }
 
         /// <summary>
-        /// Both identifiers are mandatory; a missing one throws rather than returning false.
+        /// Owner, label and type are mandatory and throw when missing; the event cohort is optional and dropped when empty.
         /// </summary>
         protected override bool prepareRequest()
         {
-            url = baseUrl + "savegame/get";
+            url = baseUrl + "recording/get";
 
             if (IsParameterEmpty("uniqueId", throwException: true))
                 return false;
 
-            if (IsParameterEmpty("playerKey", throwException: true))
+            if (IsParameterEmpty("label", throwException: true))
                 return false;
+
+            if (IsParameterEmpty("type", throwException: true))
+                return false;
+
+            RemoveParameterIfEmpty("eventCohortUniqueId");
 
             return true;
         }
 
         protected override bool prepareResponse(UnityWebRequest www, Dictionary<string,string> parameters)
         {
-            Response = new SaveGameGetResponse();
+            Response = new RecordingGetResponse();
             return Response.handleResponse(www, parameters);
         }
     }

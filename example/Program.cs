@@ -1,0 +1,74 @@
+// The start: starts the game-server stand-in, builds the scene, and runs the player loop at 60
+// frames a second, taking the host's input from standard input, a command a line:
+//   click <object name> | key <KeyCode> | touch <object name> | contact <object name> | frames <n> | quit
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityStandIn;
+using zenvelin.sbr2;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            using var server = new GameServerProcess("alpha-event");
+            Host.Reset(Path.Combine(Path.GetTempPath(), "sbr2-example"));
+            Host.SetScreen(1920, 1080, 96);
+            Host.SetDevices(touchSupported: false, mousePresent: true);
+            Host.SetFrameRate(60);
+            var scene = ExampleScene.Build(server.Url);
+            scene.Challenges.Show(0);
+            RunFrames(1);
+            Console.WriteLine("Ready. Commands: click <name>, key <KeyCode>, touch <name>, contact <name>, frames <n>, quit");
+
+            string line;
+            while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                var parts = line.Trim().Split(' ', 2);
+                var argument = parts.Length > 1 ? parts[1].Trim() : "";
+                switch (parts[0])
+                {
+                    case "": break;
+                    case "quit": return 0;
+                    case "frames": RunFrames(int.Parse(argument)); break;
+                    case "key": Host.PressKey(Enum.Parse<KeyCode>(argument, true)); RunFrames(2); break;
+                    case "click":
+                    case "touch":
+                        var target = Find(argument);
+                        if (target == null) { Console.WriteLine("No active object named '" + argument + "'."); break; }
+                        if (parts[0] == "click") Host.Click(Host.CenterOf(target)); else Host.Touch(Host.CenterOf(target));
+                        RunFrames(2);
+                        break;
+                    case "contact":
+                        var other = Find(argument);
+                        if (other == null || other.GetComponent<Collider2D>() == null) { Console.WriteLine("No collider named '" + argument + "'."); break; }
+                        Host.SendMessage(scene.Bike.gameObject, "OnTriggerEnter2D", other.GetComponent<Collider2D>());
+                        RunFrames(1);
+                        break;
+                    default: Console.WriteLine("Unknown command: " + line); break;
+                }
+            }
+            return 0;
+        }
+
+        static GameObject Find(string name) =>
+            Utils.FindObjectsInAllLoadedScenes<Transform>(includeInactive: false).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+
+        /// <summary>Runs frames paced at 60 a second.</summary>
+        static void RunFrames(int count)
+        {
+            var clock = Stopwatch.StartNew();
+            for (int i = 0; i < count && !Host.QuitRequested; i++)
+            {
+                Host.Frames(1);
+                var wait = (i + 1) * 1000 / 60 - (int)clock.ElapsedMilliseconds;
+                if (wait > 0) Thread.Sleep(wait);
+            }
+        }
+    }
+}

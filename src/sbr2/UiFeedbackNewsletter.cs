@@ -1,0 +1,64 @@
+using TMPro;
+using UnityEngine;
+using zenvelin.sbr2.server;
+
+namespace zenvelin.sbr2
+{
+    /// <summary>
+    /// Feedback and newsletter panel of the alpha. Sent feedback or a newsletter sign-up marks the
+    /// save game's AlphaFeedbackGiven and closes the panel.
+    /// </summary>
+    public class UiFeedbackNewsletter : MonoBehaviour
+    {
+        public SaveGameProvider SaveGameProvider;
+        public TMP_InputField EmailInput;
+        public TMP_InputField FeedbackInput;
+        public TextMeshProUGUI StatusTf;
+
+        public const string NewsletterSource = "alpha";
+
+        /// <summary>
+        /// Answers its own buttons: "SendFeedbackBtn", "NewsletterBtn" and "CloseBtn".
+        /// </summary>
+        public bool OnPointerClick(GameObject target)
+        {
+            if (!target.transform.IsChildOf(transform))
+                return false;
+
+            if (target.name.Contains("SendFeedbackBtn"))
+            {
+                StatusTf.text = "Sending..";
+                ServerAPI.Instance.SendSupportRequest(EmailInput.text, FeedbackInput.text, onSent);
+                return true;
+            }
+            else if (target.name.Contains("NewsletterBtn"))
+            {
+                StatusTf.text = "Sending..";
+                ServerAPI.Instance.NewsletterNew(EmailInput.text, NewsletterSource, onSent);
+                return true;
+            }
+            else if (target.name.Contains("CloseBtn"))
+            {
+                gameObject.SetActive(false);
+                return true;
+            }
+
+            return false;
+        }
+
+        protected void onSent(Request request)
+        {
+            if (request.IsSuccess())
+            {
+                SaveGameProvider.SaveGame.AlphaFeedbackGiven = true;
+                SaveGameProvider.Persist();
+                StatusTf.text = "Thank you!";
+                gameObject.SetActive(false);
+            }
+            else
+            {
+                StatusTf.text = "Sending failed, please try again.";
+            }
+        }
+    }
+}

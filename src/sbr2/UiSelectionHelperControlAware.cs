@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace zenvelin.sbr2
+{
+    /// <summary>
+    /// Selects a child for keyboard and pad input when either is connected; touch needs no
+    /// selection.
+    /// </summary>
+    public class UiSelectionHelperControlAware : MonoBehaviour
+    {
+        public GameObject FirstSelected;
+
+        public void OnEnable()
+        {
+            if (EventSystem.current == null || Utils.DetectActiveControl() == 0)
+                return;
+
+            var selected = FirstSelected;
+            if (selected == null)
+            {
+                var button = GetComponentInChildren<Button>(false);
+                selected = button != null ? button.gameObject : null;
+            }
+            EventSystem.current.SetSelectedGameObject(selected);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using UnityEngine.Networking;
+
+namespace zenvelin.sbr2.server
+{
+    public class RequestRecordingsDifficulty : Request
+    {
+        public RequestRecordingsDifficulty(string baseUrl, string apiKey, string version)
+          : base(baseUrl, apiKey, version) { }
+
+        /// <summary>
+        /// Label, type and difficulty are mandatory and throw when missing.
+        /// </summary>
+        protected override bool prepareRequest()
+        {
+            url = baseUrl + "recordings/difficulty";
+
+            if (IsParameterEmpty("label", throwException: true))
+                return false;
+
+            if (IsParameterEmpty("type", throwException: true))
+                return false;
+
+            if (IsParameterEmpty("difficulty", throwException: true))
+                return false;
+
+            if (IsParameterEmpty("headersOnly", throwException: true))
+                return false;
+
+            return true;
+        }
+
+        protected override bool prepareResponse(UnityWebRequest www, Dictionary<string,string> parameters)
+        {
+            Response = new RecordingsDifficultyResponse();
+            return Response.handleResponse(www, parameters);
+        }
+    }
+}
