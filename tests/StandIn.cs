@@ -31,6 +31,7 @@ namespace Tests
             Host.SetScreen(1920, 1080, 96);
             Host.SetFrameRate(60);
             zenvelin.sbr2.Config.OFFLINE_MODE = false;
+            zenvelin.sbr2.server.ServerAPI.OfflineMode = false;
         }
 
         public virtual void Dispose()
