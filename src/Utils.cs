@@ -1067,8 +1067,8 @@ public class Utils {
 
 	public static Transform FindTransformInScene(string path, Scene scene) {
 		// Root names match directly or with a leading slash; otherwise the path is searched below
-		// each root.
-		return scene.GetRootGameObjects().Select(g => g.transform).FirstOrDefault(t => t.name == path || t.name == "/" + path || t.Find(path));
+		// each root, and the transform found there is returned.
+		return scene.GetRootGameObjects().Select(g => g.transform).Select(t => t.name == path || t.name == "/" + path ? t : t.Find(path)).FirstOrDefault(t => t != null);
 	}
 
 	public static Transform FindByName(Transform searchTarget, string searchTerm, bool exactMatch = true) {
