@@ -217,7 +217,7 @@ namespace Tests
             Assert.Equal((Vector2.zero, Vector2.zero), (item.offsetMin, item.offsetMax));
 
             Assert.Equal(45f, Utils.AngleX(Vector2.zero, new Vector2(-1, 1)), 3);
-            Assert.Equal(new Vector2(0, 2), Utils.AngleDegToPos(90, 2));
+            Assert.True(new Vector2(0, 2) == Utils.AngleDegToPos(90, 2));
             Assert.Equal(new Vector3(0, 0, 1), Utils.GetNormal(Vector3.zero, Vector3.right, Vector3.up));
             Assert.Equal(0f, Vector3.Dot(Utils.CreateNormal(new Vector3(1, 2, 3)), new Vector3(1, 2, 3)), 4);
             var go = new GameObject("Scaled");
