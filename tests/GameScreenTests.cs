@@ -63,12 +63,38 @@ namespace Tests
                 Assert.False(InputMatrixProvider.InputMatrix.Contains(challenges));
             }
 
-            challenges.Show(0);
-            Scene.RuntimeDataProvider.Data.AlphaChallenge = UiGameChallenges.Challenge.Race1;
-            Host.PressKey(KeyCode.Escape);
-            Host.Frames(2);
-            Assert.Equal(UiGameChallenges.Challenge.NoChallenge, Scene.RuntimeDataProvider.Data.AlphaChallenge);
-            Assert.False(challenges.IsActive());
+            foreach (var key in new[] { KeyCode.Escape, KeyCode.Return })
+            {
+                challenges.Show(0);
+                Scene.RuntimeDataProvider.Data.AlphaChallenge = UiGameChallenges.Challenge.Race1;
+                Host.PressKey(key);
+                Host.Frames(2);
+                Assert.Equal(UiGameChallenges.Challenge.NoChallenge, Scene.RuntimeDataProvider.Data.AlphaChallenge);
+                Assert.False(challenges.IsActive());
+            }
+        }
+
+        [Fact]
+        public void FeedbackPanelSendsFeedbackAndMarksItGiven()
+        {
+            Scene.Challenges.Show(0);
+            var panel = Scene.FeedbackNewsletter;
+            panel.EmailInput.text = "rider@example.com";
+            panel.FeedbackInput.text = "More hills, please.";
+            Click(Find("SendFeedbackBtn"));
+            Assert.True(Host.RunUntil(() => !panel.gameObject.activeSelf));
+            Assert.True(Scene.SaveGameProvider.SaveGame.AlphaFeedbackGiven);
+            Assert.True(Scene.Challenges.IsActive());
+
+            Scene.SaveGameProvider.SaveGame.AlphaFeedbackGiven = false;
+            panel.gameObject.SetActive(true);
+            panel.EmailInput.text = "no mail address";
+            Click(Find("NewsletterBtn"));
+            Host.Frames(30);
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.False(Scene.SaveGameProvider.SaveGame.AlphaFeedbackGiven);
+            Click(Find("CloseBtn"));
+            Assert.False(panel.gameObject.activeSelf);
         }
 
         [Fact]

@@ -259,6 +259,25 @@ namespace Tests
             Assert.True(Host.QuitRequested);
         }
 
+        [Fact]
+        public void InterfaceLookupsFindTheScriptsThatImplementIt()
+        {
+            var go = new GameObject("Bike");
+            var bike = go.AddComponent<Bike>();
+            go.AddComponent<GameDebug>();
+            go.layer = 3;
+            Utils.GetScriptsWithInterface<ICameraman2DObject>(out var all, go);
+            Assert.Same(bike, all.Single());
+            var reused = new List<ICameraman2DObject> { null, null };
+            Utils.GetScriptsWithInterfaceNonAlloc(ref reused, go);
+            Assert.Same(bike, reused.Single());
+            Assert.Same(bike, Utils.GetScriptWithInterface<ICameraman2DObject>(go));
+            Assert.Same(bike, Utils.GetScriptWithInterfaceNonAlloc<ICameraman2DObject>(go));
+            Assert.Null(Utils.GetScriptWithInterface<zenvelin.IRewindable>(go));
+            Assert.True(Utils.IsObjectInLayerMask(1 << 3, go));
+            Assert.False(Utils.IsLayerInLayerMask(1 << 3, 4));
+        }
+
         class Base { private int secret = 4; }
         class Derived : Base { protected string Name { get; set; } = "derived"; int Twice(int x) => 2 * x; static int Answer() => 42; }
 
