@@ -71,10 +71,8 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
 
         public static string[] GetJoystickNames() => joysticks.ToArray();
-        public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);
-        public static bool GetMouseButton(int b) => mouseHeld[b];
         public static bool GetMouseButtonDown(int b) => mouseDown[b];
         public static bool GetMouseButtonUp(int b) => mouseUp[b];
         public static int touchCount => touchList.Count;
@@ -243,8 +241,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float aspect => (float)Screen.width / Screen.height;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -298,7 +294,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; isPaused = false; }
         public void Pause() { isPaused = true; }
-        public void Stop() { isPlaying = false; }
         public void Simulate(float t) { time += t; isPaused = true; }
 
         public struct EmissionModule
@@ -330,8 +325,6 @@ namespace UnityEngine
             return true;
         }
     }
-
-    public enum RuntimePlatform { LinuxPlayer }
 
     public static class QualitySettings
     {

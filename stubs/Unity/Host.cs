@@ -101,8 +101,6 @@ namespace UnityStandIn
             Input.touchSupported = touchSupported; Input.mousePresent = mousePresent; Input.joysticks = joystickNames;
         }
 
-        public static void SetDevice(string deviceModel) => SystemInfo.deviceModel = deviceModel;
-
         public static bool QuitRequested => Application.isQuitting;
     }
 }

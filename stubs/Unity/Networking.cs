@@ -61,7 +61,6 @@ namespace UnityEngine.Networking
         }
 
         public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields) => new UnityWebRequest(uri, "POST", formFields);
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", null);
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

@@ -190,7 +190,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
     }
 
     public class ScriptableObject : Object
@@ -274,7 +273,6 @@ namespace UnityEngine
             get => parentField == null ? localRotation : parentField.rotation * localRotation;
             set => localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
 
         public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
@@ -300,7 +298,7 @@ namespace UnityEngine
             get
             {
                 var pr = parentRect;
-                var a = Vector2.Lerp(anchorMin, anchorMax, 0) + Vector2.Scale(anchorMax - anchorMin, pivot);
+                var a = anchorMin + Vector2.Scale(anchorMax - anchorMin, pivot);
                 return pr.min + Vector2.Scale(a, pr.size);
             }
         }

@@ -93,8 +93,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) { foreach (var c in coroutines.Where(c => c.owner == owner)) c.stopped = true; }
-
         sealed class NextFrameMark { internal int frame; }
         sealed class Until { internal float time; }
 

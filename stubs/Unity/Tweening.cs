@@ -14,7 +14,6 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public TweenCallback onKill;
-        public TweenCallback onComplete;
         internal float position, delay;
         internal bool playing = true, killed, started;
 
@@ -23,8 +22,6 @@ namespace DG.Tweening
 
         public bool IsActive() => !killed;
         public void PlayForward() { playing = true; }
-        public void Play() { playing = true; }
-        public void Pause() { playing = false; }
         public void Kill(bool complete = false)
         {
             if (killed) return;
@@ -39,7 +36,7 @@ namespace DG.Tweening
             if (!playing || killed) return;
             position += dt;
             Goto(Math.Min(position - delay, Duration));
-            if (position - delay >= Duration) { onComplete?.Invoke(); Kill(); }
+            if (position - delay >= Duration) Kill();
         }
     }
 
@@ -79,8 +76,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public Sequence Append(Tween t) => Insert(Duration, t);
-
         internal override void Goto(float t)
         {
             foreach (var (at, tween) in children) tween.Goto(Math.Min(t - at, tween.Duration));
@@ -105,9 +100,6 @@ namespace DG.Tweening
     {
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration) =>
             DOTween.To(() => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, duration);
-
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration) =>
-            DOTween.To(() => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue, duration);
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
     }
