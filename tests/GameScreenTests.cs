@@ -142,9 +142,9 @@ namespace Tests
 
             touch.SetControlBtnUsableVisualsOnly(UiGameControlsTouch.ControlBtn.SpeedLeft, false);
             Assert.Equal(0.4f, touch.BtnSpeedLeft.bgImage.color.a, 3);
-            Assert.True(touch.BtnSpeedLeft.IsUsable);
+            Assert.True(Utils.GetFieldValue<bool>(touch.BtnSpeedLeft, "isUsable"));
             touch.SetControlBtnUsable(UiGameControlsTouch.ControlBtn.TiltLeft, false);
-            Assert.False(touch.BtnTiltLeft.IsUsable);
+            Assert.False(Utils.GetFieldValue<bool>(touch.BtnTiltLeft, "isUsable"));
             touch.SetControlBtnActive(UiGameControlsTouch.ControlBtn.TiltRight, false);
             touch.SetActionBtnActive(2, false);
             Assert.False(touch.BtnTiltRight.gameObject.activeSelf || touch.BtnAction2.gameObject.activeSelf);
@@ -162,7 +162,7 @@ namespace Tests
             var boost = touch.BtnAction1;
             touch.SetActionBtnMechanic(1, Mechanic.Boost);
             Host.Frames(1);
-            Assert.True(boost.IsHighlighted);
+            Assert.True(Utils.GetFieldValue<bool>(boost, "isHighlighted"));
             Assert.Equal(1f, boost.uiMechanicIcon.IconImage.color.g, 3);
             Assert.True(boost.uiMechanicIcon.IconImage.color.b < 0.5f);
 
@@ -175,7 +175,7 @@ namespace Tests
 
             touch.SetActionBtnUsable(1, false);
             Host.Frames(1);
-            Assert.False(boost.IsHighlighted);
+            Assert.False(Utils.GetFieldValue<bool>(boost, "isHighlighted"));
             Assert.Equal(Color.white.b, boost.uiMechanicIcon.IconImage.color.b, 3);
         }
 

@@ -37,9 +37,6 @@ namespace zenvelin.sbr2
             }
         }
 
-        public bool IsUsable { get { return isUsable; } }
-        public bool IsHighlighted { get { return isHighlighted; } }
-
         public void SetUsable(bool usable)
         {
             isUsable = usable;
