@@ -89,9 +89,7 @@ namespace zenvelin.sbr2
         /// </summary>
         public static List<LevelConfig> GetDefaultLevelConfigsBelow(int difficulty, int region, int level, bool includeCurrent)
         {
-            int current = GetProgressIndex(difficulty, region, level);
-            return DefaultLevelConfigs.Where(c => GetProgressIndex(c.Difficulty, c.Region, c.Level) < current
-                || (includeCurrent && GetProgressIndex(c.Difficulty, c.Region, c.Level) == current)).ToList();
+            return levelsByDistance(difficulty, region, level, delta => delta < 0 || (includeCurrent && delta == 0));
         }
 
         /// <summary>
@@ -99,9 +97,16 @@ namespace zenvelin.sbr2
         /// </summary>
         public static List<LevelConfig> GetDefaultLevelConfigsAbove(int difficulty, int region, int level, bool includeCurrent)
         {
+            return levelsByDistance(difficulty, region, level, delta => delta > 0 || (includeCurrent && delta == 0));
+        }
+
+        /// <summary>
+        /// The levels, in ascending order, whose distance in the progression from the given one is kept.
+        /// </summary>
+        static List<LevelConfig> levelsByDistance(int difficulty, int region, int level, Func<int, bool> keep)
+        {
             int current = GetProgressIndex(difficulty, region, level);
-            return DefaultLevelConfigs.Where(c => GetProgressIndex(c.Difficulty, c.Region, c.Level) > current
-                || (includeCurrent && GetProgressIndex(c.Difficulty, c.Region, c.Level) == current)).ToList();
+            return DefaultLevelConfigs.Where(c => keep(GetProgressIndex(c.Difficulty, c.Region, c.Level) - current)).ToList();
         }
 
         // Refreshing shop

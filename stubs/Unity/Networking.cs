@@ -15,17 +15,14 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public sealed class DownloadHandler
     {
         public string text { get; internal set; }
     }
 
-    public sealed class UnityWebRequest : IDisposable
+    public sealed class UnityWebRequest
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -57,7 +54,6 @@ namespace UnityEngine.Networking
         UnityWebRequest(string url, string method, Dictionary<string, string> form)
         {
             this.url = url; this.method = method; this.form = form;
-            operation.webRequest = this;
         }
 
         public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields) => new UnityWebRequest(uri, "POST", formFields);
@@ -93,7 +89,5 @@ namespace UnityEngine.Networking
             }
             operation.isDone = true;
         }
-
-        public void Dispose() { }
     }
 }
