@@ -58,6 +58,18 @@ namespace Tests
         }
 
         [Fact]
+        public void PersistAfterCreateNewWritesTheNewGameUnderTheFileName()
+        {
+            var provider = NewProvider("a.json");
+            Assert.True(provider.Persist());
+            provider.CreateNew();
+            provider.SaveGame.AddResource(Resource.Coin, 42);
+
+            Assert.True(provider.Persist());
+            Assert.Equal(42, NewProvider("a.json").SaveGame.Resources[(int)Resource.Coin]);
+        }
+
+        [Fact]
         public void ResetClearsTheGameAndResetWithDefaultsAlsoGivesTheStart()
         {
             var saveGame = NewProvider().SaveGame;

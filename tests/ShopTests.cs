@@ -82,6 +82,29 @@ namespace Tests
         }
 
         [Fact]
+        public void RandomItemsFitASlotAndAreUnlockedByProgress()
+        {
+            var shop = NewShop();
+            var offered = new System.Collections.Generic.HashSet<Mechanic>();
+            for (int i = 0; i < 400; i++)
+            {
+                shop.Refresh(1, 0, 1);
+                offered.UnionWith(shop.Items.Select(o => o.Item.Mechanic));
+            }
+            Assert.DoesNotContain(Mechanic.Bounce, offered);
+            Assert.DoesNotContain(Mechanic.TimeMachine, offered);
+            Assert.DoesNotContain(offered, m => Config.IsMechanicCategory(m, MechanicCategory.Bonus));
+
+            for (int i = 0; i < 400; i++)
+            {
+                shop.Refresh(3, 2, 6);
+                offered.UnionWith(shop.Items.Select(o => o.Item.Mechanic));
+            }
+            Assert.Contains(Mechanic.TimeMachine, offered);
+            Assert.DoesNotContain(Mechanic.Bounce, offered);
+        }
+
+        [Fact]
         public void SerializableDataRestoresEveryList()
         {
             var shop = NewShop();
@@ -105,7 +128,8 @@ namespace Tests
             saveGame.AddResource(Resource.Coin, price);
             Assert.True(Shop.BuyPaint(Mechanic.Paint3, provider));
             Assert.Equal(0, saveGame.Resources[(int)Resource.Coin]);
-            Assert.Equal(Mechanic.Paint3, saveGame.Inventory.GetItemsInCategory(MechanicCategory.Paint).Single().Mechanic);
+            var paint = saveGame.Inventory.GetItemsInCategory(MechanicCategory.Paint).Single();
+            Assert.Equal((Mechanic.Paint3, 1), (paint.Mechanic, paint.ItemLevel));
         }
 
         [Fact]
@@ -143,7 +167,7 @@ namespace Tests
             Assert.Equal(3, StarterPacks.Packs.Count);
             Assert.Equal(InAppPurchase.Start2, pack.PackConfig.InAppPurchase);
             Assert.Equal(ItemQuality.Epic, pack.Item.ItemQuality);
-            Assert.Equal(Config.GetProgressIndex(2, 1, 1), pack.Item.ItemLevel);
+            Assert.Equal(saveGame.MaxLevel, pack.Item.ItemLevel);
             Assert.Equal(Config.GetMechanicConfigsForAbilities()[0].Mechanic, pack.AbilityPoints.Mechanic);
             Assert.Equal(3, pack.AbilityPoints.Amount);
             Assert.Equal(3000, pack.Resources.Resources[Resource.Coin]);

@@ -298,7 +298,6 @@ namespace Tests
             Assert.Equal(typeof(ItemMap), Utils.GetTypeInSameAssemblyAs<Item>("zenvelin.sbr2.ItemMap"));
             Assert.True(Utils.GetPropertyValue(typeof(ItemFactory), "Instance", out object factory));
             Assert.Same(ItemFactory.Instance, factory);
-            Assert.Equal(Config.ItemDrops.Count, Utils.EnumToIntList(typeof(ItemQuality)).Count + 2);
             Assert.Equal(3, Utils.EnumMaxValue(typeof(ItemQuality)));
         }
 

@@ -30,6 +30,10 @@ namespace zenvelin.sbr2
 
         // Items
 
+        /// <summary>
+        /// A mechanic is unlocked from the difficulty of its drop on; random items come from the
+        /// unlocked ones.
+        /// </summary>
         public static readonly List<ItemDropConfig> ItemDrops = new List<ItemDropConfig>()
         {
             new ItemDropConfig(0, Mechanic.Rocket, ItemQuality.Common),
@@ -38,6 +42,50 @@ namespace zenvelin.sbr2
             new ItemDropConfig(1, Mechanic.Boost, ItemQuality.Common),
             new ItemDropConfig(2, Mechanic.Glider, ItemQuality.Rare),
             new ItemDropConfig(3, Mechanic.TimeMachine, ItemQuality.Epic),
+            new ItemDropConfig(1, Mechanic.ForceField, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.Size, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.Eject, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.NoCrashHelmet, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.JumpForcePlus, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.BoosterFullAtStart, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.RocketsFullAtStart, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.MagnetRadiusPlus, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.BikeMaxVelocity, ItemQuality.Common),
+            new ItemDropConfig(1, Mechanic.BikeMaxMotorTorque, ItemQuality.Common),
+            new ItemDropConfig(2, Mechanic.Dash, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.Teleport, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.Jetpack, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.Freeze, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.JumpInAir, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.BoosterRewardForStuntsPlus, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.BoosterRewardPlusPercentage, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.BoosterDuration, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.GliderForceX, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.GliderForceY, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.RocketSlowMotion, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.JetpackDuration, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.JetpackFullAtStart, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.MagnetRadiusPlusExtra, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.BikeMoveRotation, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.BikeTorqueForce, ItemQuality.Rare),
+            new ItemDropConfig(2, Mechanic.ForceFieldDurationExtra, ItemQuality.Rare),
+            new ItemDropConfig(3, Mechanic.Stop, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.Gravity, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.BoosterDurationPlus, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.BoosterExtraImpulseForce, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.GravityImmunity, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.GliderExtraForceX, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.GliderExtraForceY, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.GliderSpeedIncrease, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.JetpackDurationPlus, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.JetpackRewardPlusPercentage, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.TeleportDistance, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.TeleportDistancePlus, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.TeleportSlowMotion, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.TeleportFullAtStart, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.FreezeImmunity, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.BikeMoveRotationPlus, ItemQuality.Epic),
+            new ItemDropConfig(3, Mechanic.CloudWheels, ItemQuality.Epic),
         };
 
         /// <summary>

@@ -11,13 +11,6 @@ namespace zenvelin.sbr2
     {
         public static ItemFactory Instance { get; } = new ItemFactory();
 
-        /// <summary>
-        /// The mechanics a random item can have: active, ability, bonus and gear.
-        /// </summary>
-        protected static readonly List<Mechanic> randomMechanics = System.Enum.GetValues(typeof(Mechanic)).Cast<Mechanic>()
-            .Where(m => Config.MechanicToMechanicCategory(m) is MechanicCategory.Active or MechanicCategory.Ability or MechanicCategory.Bonus or MechanicCategory.Suit or MechanicCategory.Bike)
-            .ToList();
-
         protected static readonly List<Mechanic> bonusMechanics = System.Enum.GetValues(typeof(Mechanic)).Cast<Mechanic>()
             .Where(m => Config.IsMechanicCategory(m, MechanicCategory.Bonus)).ToList();
 
@@ -44,7 +37,7 @@ namespace zenvelin.sbr2
                 map = new ItemMap(mapDropConfig ?? new MapDropConfig(difficultyLevel, 0, region, 0, itemLevel, 0, itemQuality));
             }
 
-            return new Item(mechanic.ToString(), progress, itemQuality, Config.MechanicToMechanicCategory(mechanic), mechanic, value, bonuses, map);
+            return new Item(mechanic.ToString(), itemLevel, itemQuality, Config.MechanicToMechanicCategory(mechanic), mechanic, value, bonuses, map);
         }
 
         public Item CreateItem(ItemDropConfig dropConfig, int region, int level)
@@ -52,9 +45,15 @@ namespace zenvelin.sbr2
             return CreateItem(dropConfig.Mechanic, dropConfig.ItemQuality, dropConfig.Difficulty, region, level);
         }
 
+        /// <summary>
+        /// The mechanic comes from the drops unlocked up to the given difficulty whose items fit
+        /// a slot (active, ability and gear; bonus mechanics only come as an item's bonuses).
+        /// </summary>
         public Item CreateRandomItemAndForceQuality(ItemQuality itemQuality, int difficultyLevel, int region, int itemLevel, bool withBonuses)
         {
-            var mechanic = Utils.PickRandomFrom(randomMechanics);
+            var mechanic = Utils.PickRandomFrom(Config.ItemDrops
+                .Where(d => d.Difficulty <= difficultyLevel && Config.MechanicToMechanicCategory(d.Mechanic) is MechanicCategory.Active or MechanicCategory.Ability or MechanicCategory.Suit or MechanicCategory.Bike)
+                .Select(d => d.Mechanic).Distinct().ToList());
             return CreateItem(mechanic, itemQuality, difficultyLevel, region, itemLevel, withBonuses);
         }
 

@@ -53,8 +53,11 @@ namespace zenvelin.sbr2
 
         [NonSerialized]
         protected Inventory inventory;
-        [NonSerialized]
-        protected string loadedFileName;
+        /// <summary>
+        /// Shared by every instance, so a game made new (CreateInstance, as the provider's
+        /// CreateNew does) saves under the file name the game was last loaded from.
+        /// </summary>
+        protected static string loadedFileName;
         [NonSerialized]
         protected bool initialized;
 
@@ -136,7 +139,7 @@ namespace zenvelin.sbr2
         }
 
         /// <summary>
-        /// A null fileName saves under the name it was loaded from. Nothing is written unless toDisk.
+        /// A null fileName saves under the name the game was last loaded from. Nothing is written unless toDisk.
         /// </summary>
         public bool Save(string fileName, bool prettyPrint, bool toDisk)
         {
