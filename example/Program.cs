@@ -1,7 +1,8 @@
 // The start: starts the game-server stand-in, builds the scene, and runs the player loop at 60
 // frames a second, taking the host's input from standard input, a command a line:
-//   click <object name> | key <KeyCode> | touch <object name> | contact <object name> | frames <n> | quit
+//   click <object name> | key <KeyCode> | touch <object name> | contact <object name> | type <object name>=<text> | frames <n> | quit
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -24,7 +25,8 @@ namespace Example
             var scene = ExampleScene.Build(server.Url);
             scene.Challenges.Show(0);
             RunFrames(1);
-            Console.WriteLine("Ready. Commands: click <name>, key <KeyCode>, touch <name>, contact <name>, frames <n>, quit");
+            ShowChangedTexts();
+            Console.WriteLine("Ready. Commands: click <name>, key <KeyCode>, touch <name>, contact <name>, type <name>=<text>, frames <n>, quit");
 
             string line;
             while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
@@ -50,14 +52,38 @@ namespace Example
                         Host.SendMessage(scene.Bike.gameObject, "OnTriggerEnter2D", other.GetComponent<Collider2D>());
                         RunFrames(1);
                         break;
+                    case "type":
+                        var split = argument.IndexOf('=');
+                        var field = split > 0 ? Find(argument.Substring(0, split).Trim())?.GetComponent<TMPro.TMP_InputField>() : null;
+                        if (field == null) { Console.WriteLine("No input field named '" + (split > 0 ? argument.Substring(0, split).Trim() : argument) + "'."); break; }
+                        field.text = argument.Substring(split + 1);
+                        break;
                     default: Console.WriteLine("Unknown command: " + line); break;
                 }
+                ShowChangedTexts();
             }
             return 0;
         }
 
         static GameObject Find(string name) =>
             Utils.FindObjectsInAllLoadedScenes<Transform>(includeInactive: false).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+
+        static readonly Dictionary<TMPro.TextMeshProUGUI, string> shownTexts = new Dictionary<TMPro.TextMeshProUGUI, string>();
+
+        /// <summary>
+        /// The renderer's part: prints each text on screen that changed since the last command,
+        /// but for the buttons' labels that only name their button.
+        /// </summary>
+        static void ShowChangedTexts()
+        {
+            foreach (var tf in Utils.FindObjectsInAllLoadedScenes<TMPro.TextMeshProUGUI>(includeInactive: false))
+            {
+                shownTexts.TryGetValue(tf, out var last);
+                shownTexts[tf] = tf.text;
+                if (tf.text != last && tf.text != "" && tf.text != tf.transform.parent?.name)
+                    Console.WriteLine("[" + tf.name + "] " + tf.text);
+            }
+        }
 
         /// <summary>Runs frames paced at 60 a second.</summary>
         static void RunFrames(int count)

@@ -22,6 +22,10 @@ namespace Tests
             Host.Frames(80);
         }
 
+        /// <summary>The times of the preset recordings of the alpha's level that the game ships.</summary>
+        int[] PresetTimes() => Scene.RecordingLibrariesProvider.Libs.Presets.Recordings
+            .Where(r => (r.Difficulty, r.Region, r.Level) == (1, 0, 5)).Select(r => r.GetTimeInMilliSec()).ToArray();
+
         [Fact]
         public void ChallengesShowTheSaveGameAndEachChoiceClosesTheScreen()
         {
@@ -37,19 +41,13 @@ namespace Tests
             foreach (var mechanic in new[] { Mechanic.Boost, Mechanic.Jump })
                 saveGame.Inventory.AddNewItem(ItemFactory.Instance.CreateItem(mechanic, ItemQuality.Common, 1, 0, 1));
             saveGame.AlphaDemoBallsBeaten = 2;
-            saveGame.AlphaDemoBestTimeInMilliSec = 44000;
-            Scene.RecordingLibrariesProvider.Libs.Presets.Recordings.Add(new Recording { Difficulty = 1, Region = 0, Level = 5, TimeInMilliSec = 45000 });
+            saveGame.AlphaDemoBestTimeInMilliSec = PresetTimes().Min() - 1;
             challenges.gameObject.SetActive(false);
             challenges.Show(0);
             Assert.True(challenges.FeedbackCbx.Checked && challenges.HiddenItemsCbx.Checked && challenges.Race1Cbx.Checked && challenges.RaceAllCbx.Checked);
             Assert.True(challenges.Balls2Cbx.Checked);
             Assert.False(challenges.Balls3Cbx.Checked);
             Assert.True(challenges.AllDone.activeSelf);
-
-            saveGame.AlphaDemoBestTimeInMilliSec = 46000;
-            challenges.gameObject.SetActive(false);
-            challenges.Show(0);
-            Assert.False(challenges.Race1Cbx.Checked || challenges.RaceAllCbx.Checked);
 
             foreach (var (button, challenge) in new[] { ("ChallengeBtn Race1", UiGameChallenges.Challenge.Race1), ("ChallengeBtn RaceAll", UiGameChallenges.Challenge.RaceAll),
                 ("ChallengeBtn 1Ball", UiGameChallenges.Challenge.Balls1), ("ChallengeBtn 2Balls", UiGameChallenges.Challenge.Balls2),
@@ -86,10 +84,37 @@ namespace Tests
             Assert.True(Scene.SaveGameProvider.SaveGame.AlphaFeedbackGiven);
             Assert.True(Scene.Challenges.IsActive());
 
-            Scene.SaveGameProvider.SaveGame.AlphaFeedbackGiven = false;
-            panel.gameObject.SetActive(true);
+        }
+
+        [Fact]
+        public void RaceOneNeedsTheSlowestPresetAndRaceAllTheFastest()
+        {
+            var times = PresetTimes();
+            Assert.True(times.Distinct().Count() > 1);
+            var saveGame = Scene.SaveGameProvider.SaveGame;
+            foreach (var (best, race1, raceAll) in new[] { (times.Max() - 1, true, false), (times.Max() + 1, false, false) })
+            {
+                saveGame.AlphaDemoBestTimeInMilliSec = best;
+                Scene.Challenges.gameObject.SetActive(false);
+                Scene.Challenges.Show(0);
+                Assert.Equal((race1, raceAll), (Scene.Challenges.Race1Cbx.Checked, Scene.Challenges.RaceAllCbx.Checked));
+            }
+        }
+
+        [Fact]
+        public void FeedbackPanelSendsNothingWithoutAMailAddressOrFeedback()
+        {
+            Scene.Challenges.Show(0);
+            var panel = Scene.FeedbackNewsletter;
+            Click(Find("SendFeedbackBtn"));
+            Assert.Equal("Please enter a valid e-mail address.", panel.StatusTf.text);
+            panel.EmailInput.text = "rider@example.com";
+            Click(Find("SendFeedbackBtn"));
+            Assert.Equal("Please enter your feedback.", panel.StatusTf.text);
             panel.EmailInput.text = "no mail address";
             Click(Find("NewsletterBtn"));
+            Assert.Equal("Please enter a valid e-mail address.", panel.StatusTf.text);
+
             Host.Frames(30);
             Assert.True(panel.gameObject.activeSelf);
             Assert.False(Scene.SaveGameProvider.SaveGame.AlphaFeedbackGiven);

@@ -6,7 +6,8 @@ namespace zenvelin.sbr2
 {
     /// <summary>
     /// Feedback and newsletter panel of the alpha. Sent feedback or a newsletter sign-up marks the
-    /// save game's AlphaFeedbackGiven and closes the panel.
+    /// save game's AlphaFeedbackGiven and closes the panel. Nothing is sent without a valid mail
+    /// address, nor feedback without a text: the status says what is missing.
     /// </summary>
     public class UiFeedbackNewsletter : MonoBehaviour
     {
@@ -27,12 +28,16 @@ namespace zenvelin.sbr2
 
             if (target.name.Contains("SendFeedbackBtn"))
             {
+                if (!canSend(withFeedback: true))
+                    return true;
                 StatusTf.text = "Sending..";
                 ServerAPI.Instance.SendSupportRequest(EmailInput.text, FeedbackInput.text, onSent);
                 return true;
             }
             else if (target.name.Contains("NewsletterBtn"))
             {
+                if (!canSend(withFeedback: false))
+                    return true;
                 StatusTf.text = "Sending..";
                 ServerAPI.Instance.NewsletterNew(EmailInput.text, NewsletterSource, onSent);
                 return true;
@@ -43,6 +48,21 @@ namespace zenvelin.sbr2
                 return true;
             }
 
+            return false;
+        }
+
+        /// <summary>
+        /// False, with the status saying what is missing, without a valid mail address or, for
+        /// feedback, without its text.
+        /// </summary>
+        protected bool canSend(bool withFeedback)
+        {
+            if (!Utils.IsMail(EmailInput.text))
+                StatusTf.text = "Please enter a valid e-mail address.";
+            else if (withFeedback && string.IsNullOrWhiteSpace(FeedbackInput.text))
+                StatusTf.text = "Please enter your feedback.";
+            else
+                return true;
             return false;
         }
 
