@@ -73,9 +73,11 @@ namespace Example
             return go;
         }
 
+        /// <summary>A label: it takes no raycasts, so a click lands on what lies under it.</summary>
         TextMeshProUGUI Text(string name, Transform parent, bool active = true)
         {
             var tf = Obj(name, parent, active, rect: true).AddComponent<TextMeshProUGUI>();
+            tf.raycastTarget = false;
             return tf;
         }
 
@@ -310,6 +312,8 @@ namespace Example
             var serverCanvas = Panel("Canvas Debug Server", null, canvas: true);
             Add<UiDebugCanvas>(serverCanvas);
             DebugServer = Add<UiDebugServerCtn>(Panel("Debug Server Ctn", serverCanvas.transform, active: false));
+            Add<Image>(DebugServer.gameObject);
+            DebugServer.SaveGameUploadLogTf = Text("Upload Log", DebugServer.transform);
             DebugMain.UiDebugServerCtn = DebugServer;
 
             var buildInfo = Panel("Canvas Build Info", null, canvas: true);
@@ -318,9 +322,12 @@ namespace Example
             BuildInfo.SaveGameProvider = SaveGameProvider;
             BuildInfo.BuildHashTf = Text("Build Hash", BuildInfo.transform);
 
-            // The scene is loaded: everything wakes, parents before children.
+            // The scene is loaded: each object's own flag comes from the scene, then the roots wake,
+            // each object once, parents before children.
             foreach (var (go, active) in toActivate)
-                if (active) go.SetActive(true);
+                if (go.transform.parent != null) go.SetActive(active);
+            foreach (var (go, active) in toActivate)
+                if (go.transform.parent == null && active) go.SetActive(true);
         }
     }
 }

@@ -37,8 +37,14 @@ namespace Example
                 {
                     case "": break;
                     case "quit": return 0;
-                    case "frames": RunFrames(int.Parse(argument)); break;
-                    case "key": Host.PressKey(Enum.Parse<KeyCode>(argument, true)); RunFrames(2); break;
+                    case "frames":
+                        if (int.TryParse(argument, out var frames)) RunFrames(frames);
+                        else Console.WriteLine("Not a number of frames: '" + argument + "'.");
+                        break;
+                    case "key":
+                        if (Enum.TryParse<KeyCode>(argument, true, out var key) && Enum.IsDefined(key)) { Host.PressKey(key); RunFrames(2); }
+                        else Console.WriteLine("No key named '" + argument + "'.");
+                        break;
                     case "click":
                     case "touch":
                         var target = Find(argument);
@@ -68,21 +74,24 @@ namespace Example
         static GameObject Find(string name) =>
             Utils.FindObjectsInAllLoadedScenes<Transform>(includeInactive: false).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 
-        static readonly Dictionary<TMPro.TextMeshProUGUI, string> shownTexts = new Dictionary<TMPro.TextMeshProUGUI, string>();
+        static Dictionary<TMPro.TextMeshProUGUI, string> shownTexts = new Dictionary<TMPro.TextMeshProUGUI, string>();
 
         /// <summary>
-        /// The renderer's part: prints each text on screen that changed since the last command,
-        /// but for the buttons' labels that only name their button.
+        /// The renderer's part: prints each text on screen that changed or came into view since
+        /// the last command, but for the buttons' labels that only name their button (a label is
+        /// printed under its button's name).
         /// </summary>
         static void ShowChangedTexts()
         {
+            var shown = new Dictionary<TMPro.TextMeshProUGUI, string>();
             foreach (var tf in Utils.FindObjectsInAllLoadedScenes<TMPro.TextMeshProUGUI>(includeInactive: false))
             {
-                shownTexts.TryGetValue(tf, out var last);
-                shownTexts[tf] = tf.text;
-                if (tf.text != last && tf.text != "" && tf.text != tf.transform.parent?.name)
-                    Console.WriteLine("[" + tf.name + "] " + tf.text);
+                shown[tf] = tf.text;
+                var name = tf.name == "Label" ? tf.transform.parent.name : tf.name;
+                if ((!shownTexts.TryGetValue(tf, out var last) || last != tf.text) && tf.text != "" && tf.text != name)
+                    Console.WriteLine("[" + name + "] " + tf.text);
             }
+            shownTexts = shown;
         }
 
         /// <summary>Runs frames paced at 60 a second.</summary>

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
@@ -163,20 +164,31 @@ namespace Tests
             Open();
             Assert.False(Scene.GameDebug.GameDebugButtonsCtn.activeSelf);
 
-            ClickButton("Btn Main Debug Server");
-            Assert.False(Panel.activeSelf);
-            Assert.True(Scene.DebugServer.IsActive());
-            Assert.True(InputMatrixProvider.InputMatrix.Contains(Scene.DebugServer));
-            Assert.False(InputMatrixProvider.InputMatrix.Contains(Scene.DebugMain));
-
             ClickButton("Btn Main Close");
             Assert.False(Panel.activeSelf);
         }
 
         [Fact]
-        public void BuildInfoShowsTheVersionHashAndHidesWhenSwitchedOff()
+        public void ServerPanelShowsTheUploadLogAndAClickClosesIt()
         {
-            Assert.Equal("PRE ALPHA build: " + Config.GetVersionHash(), Scene.BuildInfo.BuildHashTf.text);
+            Scene.SaveGameProvider.Upload("debug");
+            ClickButton("Btn Main Debug Server");
+            Assert.False(Panel.activeSelf);
+            Assert.True(Scene.DebugServer.IsActive());
+            Assert.False(InputMatrixProvider.InputMatrix.Contains(Scene.DebugMain));
+            Assert.Equal("Attempting upload because: debug\nUpload failed: InvalidParameters.\n", Scene.DebugServer.SaveGameUploadLogTf.text);
+
+            Click(Scene.DebugServer.gameObject);
+            Assert.False(Scene.DebugServer.IsActive());
+            Assert.False(InputMatrixProvider.InputMatrix.Contains(Scene.DebugServer));
+        }
+
+        [Fact]
+        public void BuildInfoNamesTheRevisionOfTheBuildAndHidesWhenSwitchedOff()
+        {
+            var revision = typeof(Config).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion.Split('+')[1];
+            Assert.Matches("^[0-9a-f]{40}$", revision);
+            Assert.Equal("PRE ALPHA build: 0.1.0-" + revision, Scene.BuildInfo.BuildHashTf.text);
             Assert.True(Scene.BuildInfo.gameObject.activeSelf);
 
             Scene.SaveGameProvider.SaveGame.ShowBuildInfo = false;

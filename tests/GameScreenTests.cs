@@ -1,3 +1,4 @@
+using Example;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -147,6 +148,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ReboundKeysHideTheKeyHintWhenTheSceneWakes()
+        {
+            Host.Reset(DataPath);
+            Game.KeySpeedLeft = KeyCode.LeftArrow;
+            var scene = ExampleScene.Build(ServerUrl);
+            Host.Frames(1);
+            Assert.False(scene.KeyboardControls.PressSpeedLeftKeyAHint.activeSelf);
+            Assert.True(scene.KeyboardControls.PressSpeedRightKeyDHint.activeSelf);
+        }
+
+        [Fact]
         public void TouchButtonsCarryTheirMechanicsAndPressThem()
         {
             var touch = Scene.TouchControls;
@@ -181,13 +193,15 @@ namespace Tests
         }
 
         [Fact]
-        public void BoostButtonHighlightsWhileUsableAndHoldsItsColourWhileBoostRuns()
+        public void BoostButtonPulsesWhileUsableAndHoldsItsColourWhileBoostRuns()
         {
             var touch = Scene.TouchControls;
             var boost = touch.BtnAction1;
             touch.SetActionBtnMechanic(1, Mechanic.Boost);
             Host.Frames(1);
-            Assert.True(Utils.GetFieldValue<bool>(boost, "isHighlighted"));
+            var alphas = Enumerable.Range(0, 60).Select(_ => { Host.Frames(1); return boost.bgImage.color.a; }).ToList();
+            Assert.InRange(alphas.Min(), boost.HighlightAlpha, boost.HighlightAlpha + 0.05f);
+            Assert.True(alphas.Last() > 0.9f);
             Assert.Equal(1f, boost.uiMechanicIcon.IconImage.color.g, 3);
             Assert.True(boost.uiMechanicIcon.IconImage.color.b < 0.5f);
 
@@ -199,8 +213,8 @@ namespace Tests
             Assert.Equal(0.8f, boost.bgImage.color.a, 3);
 
             touch.SetActionBtnUsable(1, false);
-            Host.Frames(1);
-            Assert.False(Utils.GetFieldValue<bool>(boost, "isHighlighted"));
+            Host.Frames(30);
+            Assert.Equal(boost.UnusableAlpha, boost.bgImage.color.a, 3);
             Assert.Equal(Color.white.b, boost.uiMechanicIcon.IconImage.color.b, 3);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace zenvelin.sbr2
 {
@@ -19,13 +20,15 @@ namespace zenvelin.sbr2
 
         public const int ABILITY_MAX_POINTS = 10;
 
+        /// <summary>
+        /// The version, then the revision the build was made from, which the SDK writes into the
+        /// assembly's informational version (1.0.0+revision).
+        /// </summary>
         public static string GetVersionHash()
         {
-            using (var sha = System.Security.Cryptography.SHA1.Create())
-            {
-                var hash = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(VERSION));
-                return VERSION + "-" + BitConverter.ToString(hash, 0, 4).Replace("-", "").ToLowerInvariant();
-            }
+            var informational = typeof(Config).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion ?? "";
+            int plus = informational.IndexOf('+');
+            return plus < 0 ? VERSION : VERSION + "-" + informational.Substring(plus + 1);
         }
 
         // Items

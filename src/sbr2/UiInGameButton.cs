@@ -87,14 +87,14 @@ namespace zenvelin.sbr2
         }
 
         /// <summary>
-        /// Fades the background towards HighlightAlpha.
+        /// Pulses the background between its alpha and HighlightAlpha until the highlight stops.
         /// </summary>
         public void StartHighlighting()
         {
             isHighlighted = true;
             stopHighlightEffect();
             if (bgImage != null)
-                highlightTween = DOTween.To(() => bgImage.color.a, a => bgImage.SetColorAlpha(a), HighlightAlpha, 0.5f);
+                highlightTween = DOTween.To(() => bgImage.color.a, a => bgImage.SetColorAlpha(a), HighlightAlpha, 0.5f).SetLoops(-1, LoopType.Yoyo);
         }
 
         public void StopHighlighting()

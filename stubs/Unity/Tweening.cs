@@ -15,6 +15,7 @@ namespace DG.Tweening
     {
         public TweenCallback onKill;
         internal float position, delay;
+        internal int loops = 1;
         internal bool playing = true, killed, started;
 
         internal abstract float Duration { get; }
@@ -22,10 +23,9 @@ namespace DG.Tweening
 
         public bool IsActive() => !killed;
         public void PlayForward() { playing = true; }
-        public void Kill(bool complete = false)
+        public void Kill()
         {
             if (killed) return;
-            if (complete) Goto(Duration);
             killed = true;
             DOTween.active.Remove(this);
             onKill?.Invoke();
@@ -35,8 +35,13 @@ namespace DG.Tweening
         {
             if (!playing || killed) return;
             position += dt;
-            Goto(Math.Min(position - delay, Duration));
-            if (position - delay >= Duration) Kill();
+            float t = position - delay, d = Duration;
+            int cycles = loops < 0 ? int.MaxValue : Math.Max(loops, 1);
+            int cycle = t <= 0 || d <= 0 ? 0 : (int)Math.Min(t / d, cycles - 1f);
+            float local = Math.Min(t - cycle * d, d);
+            // Every second cycle runs backwards: a yoyo, the only loop type called.
+            Goto(cycle % 2 == 1 ? d - local : local);
+            if (loops >= 0 && t >= d * cycles) Kill();
         }
     }
 
@@ -82,6 +87,8 @@ namespace DG.Tweening
         }
     }
 
+    public enum LoopType { Yoyo }
+
     public static class DOTween
     {
         internal static readonly List<Tween> active = new List<Tween>();
@@ -102,6 +109,9 @@ namespace DG.Tweening
             DOTween.To(() => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, duration);
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
+
+        /// <summary>-1 loops for ever.</summary>
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; return t; }
     }
 }
 

@@ -89,15 +89,9 @@ namespace UnityEngine.EventSystems
 
 namespace TMPro
 {
-    public class TMP_Text : UnityEngine.UI.Graphic
+    public class TextMeshProUGUI : UnityEngine.UI.Graphic
     {
         public string text { get; set; } = "";
-    }
-
-    /// <summary>Labels take no raycasts by default here, so a click lands on the button under them.</summary>
-    public class TextMeshProUGUI : TMP_Text
-    {
-        public TextMeshProUGUI() { raycastTarget = false; }
     }
 
     public class TMP_InputField : UnityEngine.UI.Selectable
