@@ -426,9 +426,9 @@ public class Utils {
 	}
 
 	public static int GetTimestamp(float hoursToAdd = 0, float minutesToAdd = 0, int secondsToAdd = 0) {
-		// Fractional hours and minutes are added before rounding, e.g. 0.5 hours adds 1800
-		// seconds.
-		return (int)Mathf.RoundToInt(GetTimestamp() + hoursToAdd * 3600 + minutesToAdd * 60 + secondsToAdd);
+		// Fractional hours and minutes are rounded to whole seconds before they are added, e.g.
+		// 0.5 hours adds 1800 seconds, so the timestamp keeps its precision.
+		return GetTimestamp() + Mathf.RoundToInt(hoursToAdd * 3600 + minutesToAdd * 60 + secondsToAdd);
 	}
 
 	public static int GetTimestampDiff(int epochTime) {
@@ -676,7 +676,7 @@ public class Utils {
 
 	public static Vector3 Transform2DPivotFromTo(Transform from, Transform to) {
 		RectTransform fromRect = from as RectTransform;
-		return (to as RectTransform).InverseTransformPoint (fromRect.TransformPoint(fromRect.pivot));
+		return (to as RectTransform).InverseTransformPoint (fromRect.position);
 	}
 
 	/// <summary>
@@ -735,7 +735,7 @@ public class Utils {
 		if (point != null) {
 			return toRect.InverseTransformPoint (fromRect.TransformPoint((Vector3)point));
 		} else {
-			return toRect.InverseTransformPoint (fromRect.TransformPoint(fromRect.pivot));
+			return toRect.InverseTransformPoint (fromRect.position);
 		}
 	}
 

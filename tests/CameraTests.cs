@@ -37,20 +37,18 @@ namespace Tests
         }
 
         [Fact]
-        public void DistanceFollowsTheSpreadOfThePointsOfInterestWithinItsBounds()
+        public void DistanceFollowsTheSpreadOfTheFocusWithinItsBounds()
         {
             var config = Scene.Cameraman.Config;
             Host.Frames(300);
             Assert.Equal(-config.MinDistance, Holder.position.z, 2);
 
-            var point = new GameObject("Point Of Interest").transform;
-            point.position = new Vector3(12, 0, 0);
-            Scene.Bike.PointsOfInterest = new[] { point };
+            Scene.Cameraman.AddExtraFocusLocations(new[] { new Vector3(24, 0, 0) });
             Host.Frames(300);
             float expected = 12 / Mathf.Tan(Utils.GetHorizontalFieldOfViewInRad(Scene.Camera) / 2) + config.ExtraDistance;
             Assert.Equal(-expected, Holder.position.z, 1);
 
-            point.position = new Vector3(200, 0, 0);
+            Scene.Cameraman.AddExtraFocusLocations(new[] { new Vector3(400, 0, 0) });
             Scene.Cameraman.MaxDistanceOffset = 10;
             Scene.Cameraman.DistanceOffset = 2;
             Host.Frames(400);

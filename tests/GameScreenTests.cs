@@ -179,9 +179,9 @@ namespace Tests
 
             touch.SetControlBtnUsableVisualsOnly(UiGameControlsTouch.ControlBtn.SpeedLeft, false);
             Assert.Equal(0.4f, touch.BtnSpeedLeft.bgImage.color.a, 3);
-            Assert.True(Utils.GetFieldValue<bool>(touch.BtnSpeedLeft, "isUsable"));
             touch.SetControlBtnUsable(UiGameControlsTouch.ControlBtn.TiltLeft, false);
-            Assert.False(Utils.GetFieldValue<bool>(touch.BtnTiltLeft, "isUsable"));
+            Host.Frames(1);
+            Assert.Equal(0.4f, touch.BtnTiltLeft.bgImage.color.a, 3);
             touch.SetControlBtnActive(UiGameControlsTouch.ControlBtn.TiltRight, false);
             touch.SetActionBtnActive(2, false);
             Assert.False(touch.BtnTiltRight.gameObject.activeSelf || touch.BtnAction2.gameObject.activeSelf);

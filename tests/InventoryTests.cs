@@ -94,7 +94,7 @@ namespace Tests
             Assert.True(inventory.HasMapForLevel(2, 1, 3));
             Assert.False(inventory.HasMapForLevel(2, 1, 4));
             Assert.Same(epicMap, inventory.GetMapForLevel(2, 1, 3));
-            Assert.Equal(1, inventory.CountItemsOfQuality(ItemQuality.Epic) - 1);
+            Assert.Equal(2, inventory.CountItemsOfQuality(ItemQuality.Epic));
             Assert.Same(strong, inventory.GetItemByInventoryId(strong.InventoryId));
         }
 

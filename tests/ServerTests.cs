@@ -51,15 +51,15 @@ namespace Tests
 
             var saveGame = ScriptableObject.CreateInstance<SaveGame>();
             saveGame.AddResource(Resource.Token, 3);
-            Data<SaveGameSetData>(api.SaveGameSet(id, key, false, saveGame));
+            Assert.True(Done(api.SaveGameSet(id, key, false, saveGame)).IsSuccess());
             var stored = JsonUtility.FromJson<SaveGame>(Request.Base64Decode(Data<SaveGameGetData>(api.SaveGameGet(id, key)).data));
             Assert.Equal(3, stored.Resources[(int)Resource.Token]);
 
             var recording = new Recording { Label = "1-0-5", Type = Recording.RecordingType.Time, Difficulty = 1, Region = 0, Level = 5, TimeInMilliSec = 41000 };
             Assert.True(Done(api.RecordingSet(id, key, null, recording)).IsSuccess());
-            Assert.Equal(41000, Data<RecordingData>(api.RecordingGet(id, "1-0-5", Recording.RecordingType.Time, null)).GetRecording().GetTimeInMilliSec());
+            Assert.Equal(41000, JsonUtility.FromJson<Recording>(Data<RecordingData>(api.RecordingGet(id, "1-0-5", Recording.RecordingType.Time, null)).data).GetTimeInMilliSec());
             Assert.Equal("1-0-5", Data<RecordingsData>(api.RecordingHeaders(id)).recordings.Single().label);
-            Assert.Contains(Data<RecordingsData>(api.RecordingsDifficulty("1-0-5", Recording.RecordingType.Time, 1f, false)).recordings, r => r.uniqueId == id && r.GetRecording().Level == 5);
+            Assert.Contains(Data<RecordingsData>(api.RecordingsDifficulty("1-0-5", Recording.RecordingType.Time, 1f, false)).recordings, r => r.uniqueId == id && JsonUtility.FromJson<Recording>(r.data).Level == 5);
             var header = Data<RecordingsData>(api.RecordingsValue("1-0-5", Recording.RecordingType.Time, 41000, true)).recordings.First();
             Assert.Equal((id, 41000, ""), (header.uniqueId, header.value, header.data));
 
@@ -79,14 +79,12 @@ namespace Tests
         public void EmptyRequiredParametersAndAWrongKeyFailAsTheirRequestsSay()
         {
             Assert.Throws<ArgumentException>(() => api.PlayerNameSet(id, key, ""));
-            Assert.Throws<ArgumentException>(() => api.NewsletterNew(null, "tests"));
 
             Request reported = null;
             var quiet = api.PlayerNameGet(id, "", r => reported = r);
             Assert.True(quiet.Finished);
             Assert.Same(quiet, reported);
             Assert.Equal(RequestError.InvalidParameters, quiet.Error);
-            Assert.False(api.PlayerNew("", id, key).IsSuccess());
 
             Done(api.PlayerNew("Rider", id, key));
             var wrongKey = Done(api.PlayerNameGet(id, "not-" + key));

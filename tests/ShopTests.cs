@@ -111,10 +111,10 @@ namespace Tests
             var json = JsonUtility.ToJson(shop.GetSerializableData());
             var restored = new RefreshingShop(JsonUtility.FromJson<RefreshingShopData>(json));
 
-            Assert.Equal(shop.Items.Select(i => i.Item.ToString() + i.Price), restored.Items.Select(i => i.Item.ToString() + i.Price));
+            Assert.Equal(shop.Items.Select(i => (i.Item.ToString(), i.Price.Resource, i.Price.Amount)), restored.Items.Select(i => (i.Item.ToString(), i.Price.Resource, i.Price.Amount)));
             Assert.Equal(shop.ExclusiveItems.Select(i => i.Item.ToString()), restored.ExclusiveItems.Select(i => i.Item.ToString()));
             Assert.Equal(shop.ExclusiveDecoItems.Select(i => i.Item.ToString()), restored.ExclusiveDecoItems.Select(i => i.Item.ToString()));
-            Assert.Equal(shop.MapPacks.Select(p => p.MapPackConfig.Slot + " " + p.Price), restored.MapPacks.Select(p => p.MapPackConfig.Slot + " " + p.Price));
+            Assert.Equal(shop.MapPacks.Select(p => (p.MapPackConfig.Slot, p.Price.Amount)), restored.MapPacks.Select(p => (p.MapPackConfig.Slot, p.Price.Amount)));
         }
 
         [Fact]

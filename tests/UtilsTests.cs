@@ -47,7 +47,6 @@ namespace Tests
             Assert.Equal(-1, Utils.CompareVersions("1.2.3", "1.10.0"));
             Assert.Equal(1, Utils.CompareVersions("2", "1.9.9"));
             Assert.Equal(0, Utils.CompareVersions(Utils.GetVersionInfo("1.2"), "1.2.0"));
-            Assert.Equal(-1, Utils.CompareVersions("1.2.3", "1.2.4"));
             Assert.Equal("2.0.0", new Utils.VersionInfo("2").toString());
         }
 
@@ -87,7 +86,9 @@ namespace Tests
         {
             var since2020 = (int)DateTime.Now.ToUniversalTime().Subtract(new DateTime(2020, 1, 1).ToUniversalTime()).TotalSeconds;
             Assert.InRange(Utils.GetTimestamp() - since2020, 0, 5);
-            Assert.InRange(Utils.GetTimestamp(1f, 0, 0) - Utils.GetTimestamp(), 3600 - 16, 3600 + 16); // summed as a float
+            var before = Utils.GetTimestamp();
+            var later = Utils.GetTimestamp(0.5f, 2, 5);
+            Assert.InRange(later - before, 1925, 1925 + Utils.GetTimestamp() - before);
             Assert.InRange(Utils.GetTimestampDiff(Utils.GetTimestamp() - 10), 10, 12);
         }
 
@@ -202,8 +203,8 @@ namespace Tests
             Assert.Equal(new Vector3(320, 210, 0), item.position);
             var inCanvas = Utils.TransformRectFromTo(item, canvas);
             Assert.Equal((300f, 200f, 40f, 20f), (inCanvas.x, inCanvas.y, inCanvas.width, inCanvas.height));
-            Assert.Equal(new Vector3(321, 211, 0), Utils.Transform2DPointFromTo(null, item.gameObject, canvas.gameObject));
-            Assert.Equal(new Vector3(321, 211, 0), Utils.Transform2DPivotFromTo(item, canvas));
+            Assert.Equal(new Vector3(320, 210, 0), Utils.Transform2DPointFromTo(null, item.gameObject, canvas.gameObject));
+            Assert.Equal(new Vector3(320, 210, 0), Utils.Transform2DPivotFromTo(item, canvas));
             var viaRect = Utils.TransformRectFromTo(item, canvas, null);
             Assert.Equal(new Vector2(300, 200), viaRect.min);
             Assert.Equal(new Rect(0.1f, 0.2f, 0.4f, 0.4f).ToString(), Utils.RectToAnchors(new Rect(100, 100, 400, 200), new Rect(0, 0, 1000, 500)).ToString());

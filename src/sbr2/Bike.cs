@@ -14,11 +14,6 @@ namespace zenvelin.sbr2
 
         public Color Color = Color.white;
 
-        /// <summary>
-        /// Points the camera keeps in view beside the bike itself.
-        /// </summary>
-        public Transform[] PointsOfInterest = new Transform[0];
-
         public OnGameOverDetected OnGameOverDetected;
 
         protected Vector3 lastPosition;
@@ -61,8 +56,6 @@ namespace zenvelin.sbr2
         {
             positions.Clear();
             positions.Add(transform.position);
-            foreach (var point in PointsOfInterest)
-                positions.Add(point.position);
         }
 
         public Vector2 GetVelocityVectorInWorld()

@@ -198,7 +198,6 @@ namespace zenvelin.sbr2
             switch (resource)
             {
                 case Resource.Coin: return 100;
-                case Resource.Gem: return 10;
                 default: return 0;
             }
         }
@@ -222,10 +221,6 @@ namespace zenvelin.sbr2
             { InAppPurchase.Gems3, new InAppPurchaseConfig(1200) },
             { InAppPurchase.Gems4, new InAppPurchaseConfig(2500) },
             { InAppPurchase.Gems5, new InAppPurchaseConfig(6500) },
-            { InAppPurchase.Gems6, new InAppPurchaseConfig(14000) },
-            { InAppPurchase.Start1, new InAppPurchaseConfig(0) },
-            { InAppPurchase.Start2, new InAppPurchaseConfig(0) },
-            { InAppPurchase.Start3, new InAppPurchaseConfig(0) },
         };
 
         public class ShopPaintConfig

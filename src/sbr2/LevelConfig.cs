@@ -18,10 +18,5 @@ namespace zenvelin.sbr2
             Region = region;
             Level = level;
         }
-
-        public override string ToString()
-        {
-            return Difficulty + "-" + Region + "-" + Level;
-        }
     }
 }

@@ -16,10 +16,5 @@ namespace zenvelin.sbr2
             Resource = resource;
             Amount = amount;
         }
-
-        public override string ToString()
-        {
-            return Amount + " " + Resource;
-        }
     }
 }

@@ -19,17 +19,10 @@ namespace zenvelin.sbr2
         }
     }
 
-    public class AbilityReward
-    {
-        public Mechanic Mechanic;
-        public int Points;
-
-        public AbilityReward(Mechanic mechanic, int points)
-        {
-            Mechanic = mechanic;
-            Points = points;
-        }
-    }
+    /// <summary>
+    /// Ability points as a reward; the only caller passes none.
+    /// </summary>
+    public class AbilityReward { }
 
     /// <summary>
     /// What one reward holds; any part may be empty.
@@ -54,8 +47,6 @@ namespace zenvelin.sbr2
             var parts = new List<string>();
             if (Resources != null && Resources.Resources.Count > 0)
                 parts.Add(Resources.ToString());
-            if (Ability != null)
-                parts.Add(Ability.Points + " " + Ability.Mechanic);
             if (Items != null)
                 foreach (var item in Items)
                     parts.Add(item.GetName());

@@ -10,20 +10,13 @@ namespace zenvelin.sbr2
     /// </summary>
     public class UiSelectionHelperControlAware : MonoBehaviour
     {
-        public GameObject FirstSelected;
-
         public void OnEnable()
         {
             if (EventSystem.current == null || Utils.DetectActiveControl() == 0)
                 return;
 
-            var selected = FirstSelected;
-            if (selected == null)
-            {
-                var button = GetComponentInChildren<Button>(false);
-                selected = button != null ? button.gameObject : null;
-            }
-            EventSystem.current.SetSelectedGameObject(selected);
+            var button = GetComponentInChildren<Button>(false);
+            EventSystem.current.SetSelectedGameObject(button != null ? button.gameObject : null);
         }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
@@ -28,25 +27,18 @@ namespace UnityEngine
         internal static void Advance()
         {
             frameCount++;
-            unscaledDeltaTime = frameDuration;
             realtimeSinceStartup += frameDuration;
             deltaTime = frameDuration * timeScale;
             time += deltaTime;
         }
 
-        internal static void Reset() { time = deltaTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { time = deltaTime = fixedTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2,
-        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9,
+        Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, J = 106,
+        KeypadEnter = 271, LeftArrow = 276, JoystickButton0 = 330, JoystickButton1,
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -60,9 +52,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static readonly List<Touch> touchList = new List<Touch>();
-        internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+        internal static readonly bool[] mouseDown = new bool[3], mouseUp = new bool[3];
         internal static readonly List<(int frame, Action apply)> pending = new List<(int, Action)>();
 
         public static bool touchSupported { get; internal set; }
@@ -90,8 +82,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held.Clear(); down.Clear(); up.Clear(); touchList.Clear(); pending.Clear();
-            Array.Clear(mouseHeld); Array.Clear(mouseDown); Array.Clear(mouseUp);
+            down.Clear(); up.Clear(); touchList.Clear(); pending.Clear();
+            Array.Clear(mouseDown); Array.Clear(mouseUp);
             touchSupported = false; mousePresent = true; joysticks = new string[0]; mousePosition = Vector3.zero;
         }
     }
@@ -131,11 +123,10 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static Action<string> Output = Console.WriteLine;
-        public static void Log(object message) => Output(message?.ToString());
-        public static void LogWarning(object message) => Output("Warning: " + message);
-        public static void LogError(object message) => Output("Error: " + message);
-        public static void LogException(Exception e) => Output("Exception: " + e);
+        public static void Log(object message) => Console.WriteLine(message?.ToString());
+        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Console.WriteLine("Error: " + message);
+        public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
         /// <summary>The stand-in has no renderer, so lines are drawn nowhere.</summary>
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
@@ -330,7 +321,6 @@ namespace UnityEngine
     {
         internal static int level = 2;
         internal static Rendering.Universal.UniversalRenderPipelineAsset[] assets;
-        public static string[] names => new[] { "bad", "low", "mid", "high", "ultra" };
 
         static Rendering.Universal.UniversalRenderPipelineAsset[] Assets =>
             assets ??= Enumerable.Range(0, 5).Select(_ => ScriptableObject.CreateInstance<Rendering.Universal.UniversalRenderPipelineAsset>()).ToArray();
@@ -338,7 +328,6 @@ namespace UnityEngine
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, 4);
         public static Rendering.RenderPipelineAsset GetRenderPipelineAssetAt(int index) => Assets[index];
-        public static Rendering.RenderPipelineAsset renderPipeline => Assets[level];
         internal static void Reset() { level = 2; assets = null; }
     }
 }

@@ -44,21 +44,21 @@ namespace UnityStandIn
 
         static void At(int framesFromNow, Action apply) => Input.pending.Add((Time.frameCount + 1 + framesFromNow, apply));
 
-        public static void KeyDown(KeyCode key) => At(0, () => { Input.held.Add(key); Input.down.Add(key); });
-        public static void KeyUp(KeyCode key) => At(0, () => { Input.held.Remove(key); Input.up.Add(key); });
+        public static void KeyDown(KeyCode key) => At(0, () => Input.down.Add(key));
+        public static void KeyUp(KeyCode key) => At(0, () => Input.up.Add(key));
 
         /// <summary>Key down in the next frame, up in the one after.</summary>
         public static void PressKey(KeyCode key)
         {
             KeyDown(key);
-            At(1, () => { Input.held.Remove(key); Input.up.Add(key); });
+            At(1, () => Input.up.Add(key));
         }
 
         /// <summary>Mouse button 0 goes down at the point in the next frame and up in the one after.</summary>
         public static void Click(Vector2 screenPoint)
         {
-            At(0, () => { Input.mousePosition = screenPoint; Input.mouseHeld[0] = true; Input.mouseDown[0] = true; });
-            At(1, () => { Input.mouseHeld[0] = false; Input.mouseUp[0] = true; });
+            At(0, () => { Input.mousePosition = screenPoint; Input.mouseDown[0] = true; });
+            At(1, () => Input.mouseUp[0] = true);
         }
 
         /// <summary>A touch begins at the point in the next frame and ends in the one after; as in Unity, it also moves mouse button 0.</summary>

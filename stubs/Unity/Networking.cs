@@ -24,7 +24,7 @@ namespace UnityEngine.Networking
 
     public sealed class UnityWebRequest
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
         static readonly HttpClient client = new HttpClient();
         static readonly List<UnityWebRequest> running = new List<UnityWebRequest>();
@@ -38,15 +38,12 @@ namespace UnityEngine.Networking
             };
         }
 
-        public string url { get; set; }
-        public string method { get; set; }
         public int timeout { get; set; }
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public long responseCode { get; private set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
-        public bool isDone => operation.isDone;
 
+        readonly string url, method;
         readonly Dictionary<string, string> form;
         readonly UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
         Task<(long code, string body)> task;
@@ -78,6 +75,7 @@ namespace UnityEngine.Networking
         {
             if (task.IsCompletedSuccessfully)
             {
+                long responseCode;
                 (responseCode, downloadHandler.text) = task.Result;
                 result = responseCode >= 400 ? Result.ProtocolError : Result.Success;
                 if (result != Result.Success) error = "HTTP/1.1 " + responseCode;

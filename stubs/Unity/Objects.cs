@@ -34,11 +34,7 @@ namespace UnityEngine
             else if (obj != null) obj.destroyed = true;
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            if (original is GameObject go) return go.CloneInto(parent) as T;
-            throw new NotSupportedException("The stand-in instantiates game objects only.");
-        }
+        public static GameObject Instantiate(GameObject original, Transform parent) => original.CloneInto(parent);
     }
 
     public sealed class GameObject : Object

@@ -81,7 +81,6 @@ namespace UnityEngine
             var actions = nextFrame.ToList(); nextFrame.Clear();
             foreach (var a in actions) Guard(a);
             context.Drain();
-            foreach (var b in Active()) if (b.isActiveAndEnabled) Send(b, "LateUpdate");
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

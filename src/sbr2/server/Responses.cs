@@ -42,16 +42,9 @@ namespace zenvelin.sbr2.server
         /// The save game's JSON in Base64.
         /// </summary>
         public string data;
-        public int increment;
     }
 
-    [Serializable] public class SaveGameSetResponse : Response<SaveGameSetData> { }
-
-    [Serializable]
-    public class SaveGameSetData
-    {
-        public int increment;
-    }
+    [Serializable] public class SaveGameSetResponse : Response { }
 
     [Serializable] public class RecordingSetResponse : Response { }
     [Serializable] public class RecordingGetResponse : Response<RecordingData> { }
@@ -71,11 +64,6 @@ namespace zenvelin.sbr2.server
         /// The recording's JSON; empty for headers.
         /// </summary>
         public string data;
-
-        public Recording GetRecording()
-        {
-            return string.IsNullOrEmpty(data) ? null : UnityEngine.JsonUtility.FromJson<Recording>(data);
-        }
     }
 
     [Serializable]
