@@ -60,8 +60,9 @@ namespace Example
                         break;
                     case "type":
                         var split = argument.IndexOf('=');
-                        var field = split > 0 ? Find(argument.Substring(0, split).Trim())?.GetComponent<TMPro.TMP_InputField>() : null;
-                        if (field == null) { Console.WriteLine("No input field named '" + (split > 0 ? argument.Substring(0, split).Trim() : argument) + "'."); break; }
+                        var fieldName = split > 0 ? argument.Substring(0, split).Trim() : argument;
+                        var field = split > 0 ? Find(fieldName)?.GetComponent<TMPro.TMP_InputField>() : null;
+                        if (field == null) { Console.WriteLine("No input field named '" + fieldName + "'."); break; }
                         field.text = argument.Substring(split + 1);
                         break;
                     default: Console.WriteLine("Unknown command: " + line); break;

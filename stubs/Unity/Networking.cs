@@ -75,8 +75,7 @@ namespace UnityEngine.Networking
         {
             if (task.IsCompletedSuccessfully)
             {
-                long responseCode;
-                (responseCode, downloadHandler.text) = task.Result;
+                (var responseCode, downloadHandler.text) = task.Result;
                 result = responseCode >= 400 ? Result.ProtocolError : Result.Success;
                 if (result != Result.Success) error = "HTTP/1.1 " + responseCode;
             }
