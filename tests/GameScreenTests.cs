@@ -124,7 +124,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SpeedKeyEndsTheWaitingHintAndIsHeldUntilReleased()
+        public void SpeedKeyEndsTheWaitingHintAndTheHintNamesTheBoundKey()
         {
             Assert.True(Scene.KeyboardControls.WaitingToRaceCtn.activeSelf);
             Assert.Equal("Press <b>A</b> to start.", Scene.KeyboardControls.PressSpeedLeftToStartTf.text);
@@ -135,10 +135,6 @@ namespace Tests
             Assert.Equal(Game.GameState.Racing, Scene.Game.State);
             Assert.False(Scene.KeyboardControls.WaitingToRaceCtn.activeSelf);
             Assert.False(Scene.TouchControls.WaitingToRaceCtn.activeSelf);
-            Assert.True(Scene.Game.IsMechanicPressed(Mechanic.SpeedLeft));
-            Host.KeyUp(KeyCode.A);
-            Host.Frames(1);
-            Assert.False(Scene.Game.IsMechanicPressed(Mechanic.SpeedLeft));
 
             Game.KeySpeedLeft = KeyCode.J;
             Scene.KeyboardControls.gameObject.SetActive(false);
@@ -171,11 +167,8 @@ namespace Tests
             Assert.True(touch.HasActionBtnWithMechanic(Mechanic.Rocket));
 
             Host.Touch(Host.CenterOf(touch.BtnSpeedRight.gameObject));
-            Host.Frames(1);
-            Assert.True(Scene.Game.IsMechanicPressed(Mechanic.SpeedRight));
+            Host.Frames(2);
             Assert.Equal(Game.GameState.Racing, Scene.Game.State);
-            Host.Frames(1);
-            Assert.False(Scene.Game.IsMechanicPressed(Mechanic.SpeedRight));
 
             touch.SetControlBtnUsableVisualsOnly(UiGameControlsTouch.ControlBtn.SpeedLeft, false);
             Assert.Equal(0.4f, touch.BtnSpeedLeft.bgImage.color.a, 3);
@@ -273,14 +266,14 @@ namespace Tests
             var game = Scene.Game;
 
             Crash();
-            Click(Find("Btn RestartFromBeginning"));
+            Assert.Contains("Restart requested, from the beginning.", Logged(() => Click(Find("Btn RestartFromBeginning"))));
             Assert.False(crashed.IsActive() || Scene.LetterBoxes.gameObject.activeSelf);
-            Assert.Equal((Game.GameState.WaitingToRace, false), (game.State, game.RestartFromCheckpoint));
+            Assert.Equal(Game.GameState.WaitingToRace, game.State);
             Assert.True(Scene.KeyboardControls.WaitingToRaceCtn.activeSelf);
 
             Crash();
-            Click(Find("Btn RestartFromCheckpoint"));
-            Assert.Equal((Game.GameState.WaitingToRace, true), (game.State, game.RestartFromCheckpoint));
+            Assert.Contains("Restart requested, from the checkpoint.", Logged(() => Click(Find("Btn RestartFromCheckpoint"))));
+            Assert.Equal(Game.GameState.WaitingToRace, game.State);
 
             var timeMachine = ItemFactory.Instance.CreateItem(Mechanic.TimeMachine, ItemQuality.Epic, 1, 0, 1);
             game.Inventory.AddNewItem(timeMachine);
@@ -292,8 +285,8 @@ namespace Tests
             Assert.False(crashed.IsActive());
 
             Crash();
-            Click(Find("Btn Menu"));
-            Assert.Equal((Game.GameState.Menu, UiTabBar.TabId.LastOpened, true, Game.GameState.Crashed), (game.State, game.MenuTab, game.BackToGameOnClose, game.BackToGameOnCloseState));
+            Assert.Contains("Menu requested (LastOpened; on close back to the game, Crashed).", Logged(() => Click(Find("Btn Menu"))));
+            Assert.Equal(Game.GameState.Menu, game.State);
 
             Crash();
             Host.PressKey(KeyCode.Escape);

@@ -55,6 +55,16 @@ namespace Tests
         protected static void Click(GameObject target, int frames = 2) { Host.Click(Host.CenterOf(target)); Host.Frames(frames); }
         protected static void Touch(GameObject target, int frames = 2) { Host.Touch(Host.CenterOf(target)); Host.Frames(frames); }
 
+        /// <summary>What the game logs while the action runs.</summary>
+        protected static string Logged(Action action)
+        {
+            var output = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try { action(); } finally { Console.SetOut(output); }
+            return log.ToString();
+        }
+
         protected static GameObject Find(string name)
         {
             foreach (var t in Utils.FindObjectsInAllLoadedScenes<Transform>(includeInactive: true))

@@ -28,25 +28,12 @@ namespace zenvelin.sbr2
 
         public GameState State { get; protected set; } = GameState.WaitingToRace;
 
-        /// <summary>
-        /// What the last restart and menu requests asked for.
-        /// </summary>
-        public bool RestartFromCheckpoint { get; protected set; }
-        public UiTabBar.TabId MenuTab { get; protected set; }
-        public bool BackToGameOnClose { get; protected set; }
-        public GameState BackToGameOnCloseState { get; protected set; }
-
         protected readonly HashSet<Mechanic> pressedMechanics = new HashSet<Mechanic>();
 
         /// <summary>
         /// The save game's live inventory.
         /// </summary>
         public Inventory Inventory { get { return SaveGameProvider.SaveGame.Inventory; } }
-
-        public bool IsMechanicPressed(Mechanic mechanic)
-        {
-            return pressedMechanics.Contains(mechanic);
-        }
 
         void Start()
         {
@@ -208,7 +195,6 @@ namespace zenvelin.sbr2
         public void RequestRestart(bool startFromCheckpoint)
         {
             Debug.Log("Restart requested, from " + (startFromCheckpoint ? "the checkpoint." : "the beginning."));
-            RestartFromCheckpoint = startFromCheckpoint;
             State = GameState.WaitingToRace;
             Cameraman.Reset();
             setWaitingToRace(true);
@@ -222,10 +208,7 @@ namespace zenvelin.sbr2
 
         public void RequestMenu(UiTabBar.TabId tabId, bool backToGameOnClose, GameState backToGameOnCloseState)
         {
-            Debug.Log("Menu requested (" + tabId + ").");
-            MenuTab = tabId;
-            BackToGameOnClose = backToGameOnClose;
-            BackToGameOnCloseState = backToGameOnCloseState;
+            Debug.Log("Menu requested (" + tabId + (backToGameOnClose ? "; on close back to the game, " + backToGameOnCloseState : "") + ").");
             State = GameState.Menu;
         }
     }
