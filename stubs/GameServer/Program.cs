@@ -28,7 +28,7 @@ while (true)
     context.Response.Close();
 }
 
-class Player { public string Key, Name, SaveGame = ""; public int Increment; }
+class Player { public string Key, Name, SaveGame = ""; }
 class Recording { public string UniqueId, Label, Cohort, Data; public int Type, Value; public float Difficulty; }
 class Cohort { public string UniqueId; public List<string> Players = new(); }
 
@@ -92,12 +92,11 @@ class GameServer
                 return Ok(new { messages = new object[0] });
             case "savegame/get":
                 if ((error = CheckPlayer("uniqueId", out player)) != null) return error;
-                return Ok(new { data = player.SaveGame, increment = player.Increment });
+                return Ok(new { data = player.SaveGame });
             case "savegame/set":
                 if ((error = CheckPlayer("uniqueId", out player)) != null) return error;
                 player.SaveGame = Get("data");
-                if (Get("ignoreIncrement") != "1") player.Increment = int.Parse(Get("increment"));
-                return Ok(new { increment = player.Increment });
+                return Ok();
             case "recording/set":
                 if ((error = CheckPlayer("uniqueId", out player)) != null) return error;
                 recordings.RemoveAll(r => r.UniqueId == Get("uniqueId") && r.Label == Get("label") && r.Type.ToString() == Get("type") && r.Cohort == Get("eventCohortUniqueId"));
