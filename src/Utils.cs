@@ -559,8 +559,7 @@ public class Utils {
 		textWithCurrencies = textWithCurrencies.Replace ("$", "$");
 		textWithCurrencies = textWithCurrencies.Replace ("$b", "$b");
 		textWithCurrencies = textWithCurrencies.Replace ("KM", "KM");
-		// Every capital P in the text becomes lower case, not only currency marks.
-		textWithCurrencies = textWithCurrencies.Replace ("P", "p");
+		textWithCurrencies = textWithCurrencies.Replace ("P", "P");
 		textWithCurrencies = textWithCurrencies.Replace ("лв", "BGN");
 		textWithCurrencies = textWithCurrencies.Replace ("R$", "R$");
 		textWithCurrencies = textWithCurrencies.Replace ("$", "$");
@@ -786,7 +785,7 @@ public class Utils {
 		// Includes the child itself, which is skipped below; inactive ones are excluded.
 		RectTransform [] rectTrans = child.GetComponentsInChildren<RectTransform>(false);
 		//any children?
-		if (rectTrans.Length > 0) {
+		if (rectTrans.Any (rt => rt != child.transform as RectTransform)) {
 			// min and max values
 			Vector3 vectorMin = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 			Vector3 vectorMax = new Vector3(float.MinValue, float.MinValue, float.MinValue);
@@ -814,8 +813,7 @@ public class Utils {
 
 			return retVal;
 		} else {
-			// Never hit in practice since the search always finds the child itself; then min and
-			// max stay at the float extremes.
+			// No active children besides the child itself.
 			return new Bounds (Vector3.zero, Vector3.zero);
 		}
 	}
@@ -1312,10 +1310,10 @@ public class Utils {
 	/// <param name="maxDelta">Max delta in percent of stepSize</param>
 	public static int RoundUpToIntGracefully(float num, int stepSize, float maxDelta) {
 		// Example: num 7, stepSize 50 rounds up to 50; 50 - 7 = 43 is compared with maxDelta
-		// directly in units, not as a percentage of stepSize.
+		// as a percentage of stepSize, 50 * 20 / 100 = 10.
 		int roundedUp = (Mathf.CeilToInt (num / stepSize) * stepSize);
 
-		if (roundedUp - num <= maxDelta) {
+		if (roundedUp - num <= stepSize * maxDelta / 100f) {
 			return roundedUp;
 		} else {
 			// When the step is too far away, falls back to plain rounding of num.

@@ -122,7 +122,7 @@ namespace Tests
             Assert.Equal("Cam Offset\n<size=70%>is 1</size>", Label("Btn Main Cam Plus"));
 
             ClickButton("Btn Main Toggle Shadows");
-            Assert.False(Panel.activeSelf);
+            Assert.True(Panel.activeSelf);
             Assert.False(UtilsUniversalRenderPipelineAsset.CurrentMainLightCastShadows);
             Assert.Equal("Shadows\n<size=70%>is OFF</size>", Label("Btn Main Toggle Shadows"));
         }

@@ -55,7 +55,7 @@ namespace Tests
         {
             Assert.Equal("INR 100", Utils.ReplaceCurrencySymbols("₹ 100"));
             Assert.Equal("€ 5", Utils.ReplaceCurrencySymbols("€ 5"));
-            Assert.Equal("pLN", Utils.ReplaceCurrencySymbols("PLN"));
+            Assert.Equal("PLN", Utils.ReplaceCurrencySymbols("PLN"));
         }
 
         [Fact]
@@ -79,6 +79,8 @@ namespace Tests
             Assert.Equal(150f, Utils.Map(5, 0, 10, 100, 200));
             Assert.Equal(200f, Utils.Map(50, 0, 10, 100, 200, clamp: true));
             Assert.Equal(150, Utils.RoundToInt(137, 50));
+            Assert.Equal(35, Utils.RoundUpToIntGracefully(35, 50, 20)); // 15 away, more than 20% of 50
+            Assert.Equal(50, Utils.RoundUpToIntGracefully(42, 50, 20));
         }
 
         [Fact]
@@ -210,6 +212,8 @@ namespace Tests
             Assert.Equal(new Rect(0.1f, 0.2f, 0.4f, 0.4f).ToString(), Utils.RectToAnchors(new Rect(100, 100, 400, 200), new Rect(0, 0, 1000, 500)).ToString());
             var bounds = Utils.CalculateRelativeChildrenRectTransformBounds(panel);
             Assert.Equal((new Vector3(0, 0, 0), new Vector3(20, 10, 0)), (bounds.min, bounds.max));
+            var childless = Utils.CalculateRelativeChildrenRectTransformBounds(item);
+            Assert.Equal((Vector3.zero, Vector3.zero), (childless.center, childless.size));
             Assert.Equal(new Vector3(20, 20, 0), Utils.TransformVectorFromTo(new Vector3(10, 10, 0), panel.gameObject, canvas.gameObject));
             var screen = Utils.GetScreenAsRectInTargetSpace(canvas, null);
             Assert.Equal((0f, 0f, (float)Screen.width, (float)Screen.height), (screen.x, screen.y, screen.width, screen.height));

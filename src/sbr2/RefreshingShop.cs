@@ -427,13 +427,17 @@ namespace zenvelin.sbr2
                     // Check if the player has enough resources to purchase the item.
                     if (savegame.HasResource(mapPack.Price))
                     {
+                        // Without levels for the maps nothing is spent
+                        var maps = expandMapPack(mapPack.MapPackConfig, savegame.MaxDifficulty, savegame.MaxRegion, savegame.MaxLevel);
+                        if (maps.Count == 0)
+                            return false;
+
                         // Spend
                         savegame.SpendResource(mapPack.Price);
 
                         itemIndex = i;
 
                         // Fill savegame inventory with new items (i.e. maps)
-                        var maps = expandMapPack(mapPack.MapPackConfig, savegame.MaxDifficulty, savegame.MaxRegion, savegame.MaxLevel);
                         foreach (var map in maps)
                         {
                             savegame.Inventory.AddNewItem(map);

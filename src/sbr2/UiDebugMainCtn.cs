@@ -274,13 +274,6 @@ namespace zenvelin.sbr2
                     return true;
                 }
 
-                // Any child click that matched no branch above hides the panel. The shadows toggle
-                // below is reached only after this point.
-                if (keepOpen)
-                {
-                    gameObject.SetActive(false);
-                }
-
                 if (target.name.Contains("Btn Main Toggle Shadows"))
                 {
                     UtilsUniversalRenderPipelineAsset.CurrentMainLightCastShadows = !UtilsUniversalRenderPipelineAsset.CurrentMainLightCastShadows;
@@ -288,6 +281,12 @@ namespace zenvelin.sbr2
                     updateCastShadowsText();
                     keepOpen = false;
                     return true;
+                }
+
+                // Any child click that matched no branch above hides the panel.
+                if (keepOpen)
+                {
+                    gameObject.SetActive(false);
                 }
             }
 
