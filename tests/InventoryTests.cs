@@ -67,7 +67,7 @@ namespace Tests
             foreach (var item in items)
             {
                 inventory.AddNewItem(item);
-                inventory.SetItemInSlot(MechanicCategory.Active, item);
+                Assert.True(inventory.SetItemInSlot(MechanicCategory.Active, item));
             }
 
             Assert.Equal(Mechanic.Glider, inventory.GetMechanicInSlot(SlotCategory.Action0));

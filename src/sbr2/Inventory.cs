@@ -408,22 +408,21 @@ namespace zenvelin.sbr2
         /// <returns></returns>
         public bool SetItemInSlot(MechanicCategory mechanicCategory, Item item)
         {
-            // The Active and Bike branches return false even when they placed the item.
             if (item != null)
             {
                 // Fills the first empty Action slot, or replaces Action0 if all are full.
                 if (mechanicCategory == MechanicCategory.Active)
                 {
                     if (IsSlotEmpty(SlotCategory.Action0))
-                        SetItemInSlot(SlotCategory.Action0, item);
+                        return SetItemInSlot(SlotCategory.Action0, item);
                     else
                     if (IsSlotEmpty(SlotCategory.Action1))
-                        SetItemInSlot(SlotCategory.Action1, item);
+                        return SetItemInSlot(SlotCategory.Action1, item);
                     else
                     if (IsSlotEmpty(SlotCategory.Action2))
-                        SetItemInSlot(SlotCategory.Action2, item);
+                        return SetItemInSlot(SlotCategory.Action2, item);
                     else
-                        SetItemInSlot(SlotCategory.Action0, item);
+                        return SetItemInSlot(SlotCategory.Action0, item);
                 }
                 else
                 if (mechanicCategory == MechanicCategory.Bike)
@@ -431,15 +430,15 @@ namespace zenvelin.sbr2
                     // Bike0 holds Bike, but Bike1 and Bike2 hold Helmet and Suit, so this chain
                     // mixes three item categories.
                     if (IsSlotEmpty(SlotCategory.Bike0))
-                        SetItemInSlot(SlotCategory.Bike0, item);
+                        return SetItemInSlot(SlotCategory.Bike0, item);
                     else
                     if (IsSlotEmpty(SlotCategory.Bike1))
-                        SetItemInSlot(SlotCategory.Bike1, item);
+                        return SetItemInSlot(SlotCategory.Bike1, item);
                     else
                     if (IsSlotEmpty(SlotCategory.Bike2))
-                        SetItemInSlot(SlotCategory.Bike2, item);
+                        return SetItemInSlot(SlotCategory.Bike2, item);
                     else
-                        SetItemInSlot(SlotCategory.Bike0, item);
+                        return SetItemInSlot(SlotCategory.Bike0, item);
                 }
                 else
                     return SetItemInSlot(InventorySlot.MechanicCategoryToSlotCategory(mechanicCategory), item);
