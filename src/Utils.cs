@@ -28,9 +28,9 @@ public class Utils {
 		float lo = 0.9f;
 		// Range is 0.9 to 1.11 of width/height; e.g. 1024x768 gives 1.33 and is not square.
 		float hi = 1.11f; //bit bigger since some small screens e.g. iPhone 5 are 568 px wide
-		float obraz = (float)Screen.width / (float)Screen.height;
+		float aspectRatio = (float)Screen.width / Screen.height;
 
-		if (obraz > lo && obraz < hi) {
+		if (aspectRatio > lo && aspectRatio < hi) {
 			return true;
 		}
 		return false;
@@ -209,7 +209,7 @@ public class Utils {
 		resultList = new List<T>();
 		foreach (MonoBehaviour mo in list) {
 			if (mo is T) {
-				resultList.Add((T)(mo as T));
+				resultList.Add(mo as T);
 			}
 		}
 	}
@@ -222,7 +222,7 @@ public class Utils {
 		resultList.Clear(); //clears only, due to nonalloc
 		foreach (MonoBehaviour mo in list) {
 			if (mo is T) {
-				resultList.Add((T)(mo as T));
+				resultList.Add(mo as T);
 			}
 		}
 	}
@@ -231,7 +231,7 @@ public class Utils {
 		MonoBehaviour[] list = objectToSearch.GetComponents<MonoBehaviour>();
 		foreach (MonoBehaviour mo in list) {
 			if (mo is T) {
-				return (T)(mo as T);
+				return mo as T;
 			}
 		}
 
@@ -249,7 +249,7 @@ public class Utils {
 		foreach (MonoBehaviour mo in tmpGetScriptWithInterfaceNonAllocList) {
 			if (mo is T) {
 				tmpGetScriptWithInterfaceNonAllocList.Clear(); //reset the tmp list
-				return (T)(mo as T);
+				return mo as T;
 			}
 		}
 
@@ -285,7 +285,7 @@ public class Utils {
 		while (ret.Length < length) {
 			// Integer Range excludes the upper bound, so every index is valid; 62 characters in
 			// total.
-			ret += chars [(int)(UnityEngine.Random.Range (0, chars.Length))];
+			ret += chars [UnityEngine.Random.Range (0, chars.Length)];
 		}
 
 		return ret;
@@ -849,7 +849,7 @@ public class Utils {
 		Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint (worldToScreenPointCam, worldPos);
 		Vector2 localPoint;
 
-		if (RectTransformUtility.ScreenPointToLocalPointInRectangle ((RectTransform)targetTransform, screenPoint, screenToRectCam /* if overlay camera = null*/, out localPoint)) {
+		if (RectTransformUtility.ScreenPointToLocalPointInRectangle (targetTransform, screenPoint, screenToRectCam /* if overlay camera = null*/, out localPoint)) {
 			return localPoint;
 		} else {
 			// Falls back to the raw screen point when the point lies off the rect's plane.
