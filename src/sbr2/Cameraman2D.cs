@@ -152,12 +152,11 @@ namespace zenvelin.sbr2
 
                 // offset the pivot so the bike is on screen
                 float pivotOffset; 
-                const float deg2rad = (2 * Mathf.PI) / 360;
                 var euler = gameCameraHolder.transform.rotation;
                 // The tilted camera looks down or up at an angle, so the ground point it looks at
                 // moves in y by tan(pitch) * distance. At 10 degrees and a distance of 20 that is
                 // about 3.5 units.
-                pivotOffset = Mathf.Tan(deg2rad * euler.eulerAngles.x) * Mathf.Abs(gameCameraHolder.transform.position.z - objectToTrack.GetWorldPosition().z);
+                pivotOffset = Mathf.Tan(Mathf.Deg2Rad * euler.eulerAngles.x) * Mathf.Abs(gameCameraHolder.transform.position.z - objectToTrack.GetWorldPosition().z);
 
                 // first handle x and y
                 float newPositionX = Mathf.Lerp(gameCameraHolder.transform.position.x, centerForPositions.Value.x, immediately ? 1 : followSpeedForPosition * followSpeedChangeFactors.x * deltaTime);
@@ -169,10 +168,8 @@ namespace zenvelin.sbr2
                 newPositionZ = Mathf.Lerp(gameCameraHolder.transform.position.z, newPositionZ, immediately ? 1 : Config.FollowSpeedZoom * deltaTime);
 
                 // final update for y pivot offset (we need calculate the offset again because the zoom could have changed)
-                const float deg2rad2 = (2 * Mathf.PI) / 360;
-                var euler2 = gameCameraHolder.transform.rotation;
                 // Worked out again from the new z, because a zoom change alters the tilt shift.
-                pivotOffset = Mathf.Tan(deg2rad2 * euler2.eulerAngles.x) * Mathf.Abs(newPositionZ - centerForPositions.Value.z);
+                pivotOffset = Mathf.Tan(Mathf.Deg2Rad * euler.eulerAngles.x) * Mathf.Abs(newPositionZ - centerForPositions.Value.z);
                 newPositionY = Mathf.Lerp(gameCameraHolder.transform.position.y, centerForPositions.Value.y + pivotOffset, immediately ? 1 : followSpeedForPosition * followSpeedChangeFactors.y * deltaTime);
 
                 // actually move
