@@ -252,7 +252,7 @@ namespace zenvelin.sbr2
             return false;
         }
 
-        public bool HasMapForLevel(int diffifulty, int region, int level)
+        public bool HasMapForLevel(int difficulty, int region, int level)
         {
             var itemCategoriesCount = itemCategories.Length;
             for (int i = 0; i < itemCategoriesCount; i++)
@@ -266,7 +266,7 @@ namespace zenvelin.sbr2
                         // Checks Mechanic before reading Map, so Map only needs to be set on items
                         // whose mechanic is Map.
                         if (itemCategories[i][j].Mechanic == Mechanic.Map 
-                            && itemCategory[j].Map.Matches(diffifulty, region, level)
+                            && itemCategory[j].Map.Matches(difficulty, region, level)
                             )
                             return true;
                     }

@@ -138,10 +138,10 @@ namespace zenvelin.sbr2
         public SlotCategory Category;
         public int ItemInventoryId;
 
-        public InventorySlotData(bool unlocked, SlotCategory sategory, Item item)
+        public InventorySlotData(bool unlocked, SlotCategory category, Item item)
         {
             Unlocked = unlocked;
-            Category = sategory;
+            Category = category;
 
             // -1 marks an empty slot; HasItem treats any negative id as empty.
             if (item == null)
